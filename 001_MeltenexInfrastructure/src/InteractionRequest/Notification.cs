@@ -1,0 +1,9 @@
+namespace Meltenex.Infrastructure.InteractionRequest
+{
+    /// <summary>
+    /// The base class for all notifications
+    /// </summary>
+    public class Notification
+    {
+    }
+}

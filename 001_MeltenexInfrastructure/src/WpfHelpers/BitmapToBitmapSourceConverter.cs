@@ -1,0 +1,40 @@
+namespace Meltenex.Infrastructure.WpfHelpers
+{
+    using System;
+    using System.Drawing;
+    using System.Globalization;
+    using System.Windows;
+    using System.Windows.Data;
+    using System.Windows.Media.Imaging;
+
+    /// <summary>
+    /// Converts a GDI+ bitmap to a WPF bitmap source.
+    /// </summary>
+    public sealed class BitmapToBitmapSourceConverter : IValueConverter
+    {
+        #region IValueConverter Members
+
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            BitmapSource bitmapSource = null;
+            var bitmap = value as Bitmap;
+            if (bitmap != null)
+            {
+                // A null or non-Bitmap value yields null instead of a source. GetHbitmap makes a
+                // new GDI handle on every call.
+                bitmapSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
+                    bitmap.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            }
+
+            return bitmapSource;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // One-way only; binding back to the source throws.
+            throw new NotSupportedException();
+        }
+
+        #endregion
+    }
+}

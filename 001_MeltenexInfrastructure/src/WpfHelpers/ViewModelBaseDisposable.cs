@@ -1,0 +1,114 @@
+namespace Meltenex.Infrastructure.WpfHelpers
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Linq;
+    using GalaSoft.MvvmLight;
+
+    public class ViewModelBaseDisposable : ViewModelBase, IDisposable, IDataErrorInfo
+    {
+        private readonly IDictionary<string, string> dataColumnToErrorDirctionary = new Dictionary<string, string>();
+
+        private bool isDisposed;
+
+        ~ViewModelBaseDisposable()
+        {
+            this.Dispose(false);
+        }
+
+        public bool IsDisposed
+        {
+            get
+            {
+                return this.isDisposed;
+            }
+        }
+
+        #region IDataErrorInfo Members
+
+        public virtual string Error
+        {
+            get
+            {
+                string errorText = string.Empty;
+                foreach (string ss in this.dataColumnToErrorDirctionary.Values.Distinct())
+                {
+                    errorText += ss + Environment.NewLine;
+                }
+                return errorText;
+            }
+        }
+
+        public virtual bool HasErrors
+        {
+            get
+            {
+                return this.dataColumnToErrorDirctionary.Count > 0;
+            }
+        }
+
+        public virtual string this[string columnName]
+        {
+            get
+            {
+                string error = string.Empty;
+                if (this.dataColumnToErrorDirctionary.ContainsKey(columnName))
+                {
+                    error = this.dataColumnToErrorDirctionary[columnName];
+                }
+                return error;
+            }
+        }
+
+        #endregion
+
+        #region IDisposable Members
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        #endregion
+
+        public void DumpErrorContentsToConsole()
+        {
+            foreach (var pair in this.dataColumnToErrorDirctionary)
+            {
+                Console.WriteLine("{0}: {1}", pair.Key, pair.Value);
+                Console.Out.Flush();
+            }
+        }
+
+        protected void RemoveError(string columnName)
+        {
+            if (this.dataColumnToErrorDirctionary.ContainsKey(columnName))
+            {
+                this.dataColumnToErrorDirctionary.Remove(columnName);
+            }
+        }
+
+        protected void AddError(string columnName, string error)
+        {
+            if (this.dataColumnToErrorDirctionary.ContainsKey(columnName))
+            {
+                string errorText = this.dataColumnToErrorDirctionary[columnName];
+                errorText += Environment.NewLine;
+                errorText += error;
+                this.dataColumnToErrorDirctionary[columnName] = errorText;
+                return;
+            }
+            this.dataColumnToErrorDirctionary.Add(columnName, error);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (!this.isDisposed)
+            {
+                this.isDisposed = true;
+            }
+        }
+    }
+}

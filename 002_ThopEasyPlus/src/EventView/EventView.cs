@@ -1,0 +1,23 @@
+using System.CodeDom.Compiler;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+
+namespace ThopEasyPlus.EventView
+{
+    /// <summary>
+    /// Interaction logic for EventView.xaml
+    /// </summary>
+    public partial class EventView : UserControl
+    {
+        /// <summary>
+        /// InitializeComponent loads EventView.xaml into this control and must run before the
+        /// control is used.
+        /// </summary>
+        public EventView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using Microsoft.Win32;
+using Microsoft.Practices.Unity;
+using Meltenex.Infrastructure.Commanding;
+using ThopEasyPlusRes;
+
+namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
+{
+    public class SaveLogFileCommand : CommandBase<SaveLogFileCommandData>, ISaveLogFileCommand
+    {
+        public SaveLogFileCommand(ICommandHandler commandHandler)
+                : base(commandHandler)
+        {
+        }
+
+        /// <summary>
+        /// Stores the chosen path in CommandData only when the user confirms. Cancel returns false
+        /// and leaves the path unchanged.
+        /// </summary>
+        public override bool Perform(object parameter, bool prePerformSuccess)
+        {
+            var returnValue = false;
+            if (prePerformSuccess)
+            {
+                var saveFileDialog = new SaveFileDialog();
+                saveFileDialog.DefaultExt = ".log";
+                // This resolves the enum name "Personal" against the current directory. It is not
+                // the real Documents folder path.
+                saveFileDialog.InitialDirectory = Path.GetFullPath(Environment.SpecialFolder.Personal.ToString());
+                saveFileDialog.Filter = string.Format("{0}|{1}|{2}", DataContextRes.FileDialogFilterLogFiles,
+                    DataContextRes.FileDialogFilterThopEasyFiles, DataContextRes.FileDialogFilterThopEasyPlusFiles);
+                var dialogResult = saveFileDialog.ShowDialog();
+                if (dialogResult == true)
+                {
+                    CommandData.FilePath = saveFileDialog.FileName;
+                }
+                // ShowDialog returns a nullable bool. The cast would throw on null.
+                returnValue = (bool)dialogResult;
+            }
+            return returnValue;
+        }
+    }
+}

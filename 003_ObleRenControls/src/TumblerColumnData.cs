@@ -1,0 +1,8 @@
+using System.Collections.ObjectModel;
+
+namespace ObleRen.Controls
+{
+    public class TumblerColumnData : ObservableCollection<TumblerItem>
+    {
+    }
+}
