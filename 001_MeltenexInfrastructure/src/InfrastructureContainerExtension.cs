@@ -1,6 +1,8 @@
 namespace Meltenex.Infrastructure
 {
-    using Microsoft.Practices.Unity;
+    using Unity;
+    using Unity.Extension;
+    using Unity.Lifetime;
 
     using Meltenex.Infrastructure.Commanding;
 

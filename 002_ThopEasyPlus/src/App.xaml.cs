@@ -12,8 +12,8 @@ using System.Windows;
 using log4net;
 using log4net.Config;
 using Meltenex.Infrastructure.WpfHelpers;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
 using ThopEasyPlus.Help;
 using ThopEasyPlus.MainWindow;
 

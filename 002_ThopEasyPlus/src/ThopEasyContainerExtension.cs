@@ -4,7 +4,9 @@ namespace ThopEasyPlus
 	using Meltenex.Infrastructure.DataContext;
 	using Meltenex.Infrastructure.Selection;
 	using Meltenex.Infrastructure.UserNotification;
-	using Microsoft.Practices.Unity;
+	using Unity;
+	using Unity.Extension;
+	using Unity.Lifetime;
 	using ThopEasyPlus.Communication;
 	using ThopEasyPlus.DataModel;
 	using ThopEasyPlus.Development;

@@ -6,7 +6,7 @@ namespace Meltenex.Infrastructure.Commanding
 
     using log4net;
 
-    using Microsoft.Windows.Controls.Ribbon;
+    using System.Windows.Controls.Ribbon;
 
     using Meltenex.Infrastructure.WpfHelpers;
 

@@ -6,7 +6,7 @@ namespace Meltenex.Infrastructure.WpfHelpers
 {
     public static class ControlHelper
     {
-        public static IEnumerable<T> FindVisualChildren<T>(DependencyObject dependencyObject) where T : DependencyObject
+        public static IEnumerable<T> FindVisualChildren<T>(this DependencyObject dependencyObject) where T : DependencyObject
         {
             if (dependencyObject != null)
             {

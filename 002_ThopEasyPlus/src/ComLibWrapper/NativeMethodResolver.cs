@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using Meltenex.Infrastructure.UserNotification;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace ThopEasyPlus.ComLibWrapper
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using Meltenex.Infrastructure.WpfHelpers;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Meltenex.Infrastructure.UserNotification;

@@ -10,7 +10,7 @@ using Meltenex.Infrastructure.UserNotification;
 using ThopEasyPlus.MainWindow;
 using ThopEasyPlus.Settings;
 using ThopEasyPlus.TherapyLogAndPmpFileHandling;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using ThopEasyPlusRes;
 using ThopEasyPlus.Utilities;
 using ThopEasyPlus.WpfHelpers;

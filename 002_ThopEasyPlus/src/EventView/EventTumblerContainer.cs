@@ -3,7 +3,7 @@ using System.Windows.Media;
 using Meltenex.Infrastructure.DataContext;
 using Meltenex.Infrastructure.Selection;
 using Meltenex.Infrastructure.UserNotification;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using ThopEasyPlus.Controls;
 using ThopEasyPlus.DataModel;
 using ThopEasyPlus.TherapyLogAndPmpFileHandling;

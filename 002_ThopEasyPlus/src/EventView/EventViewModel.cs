@@ -9,7 +9,7 @@ namespace ThopEasyPlus.EventView
 	using Meltenex.Infrastructure.DataContext;
 	using Meltenex.Infrastructure.Selection;
 	using Meltenex.Infrastructure.UserNotification;
-	using Microsoft.Practices.ServiceLocation;
+	using CommonServiceLocator;
 	using ThopEasyPlus.DataModel;
 	using ThopEasyPlus.Pane;
 	using ThopEasyPlus.Settings;

@@ -9,7 +9,7 @@ using CsvHelper;
 using CsvHelper.Configuration;
 using Meltenex.Infrastructure.Commanding;
 using Meltenex.Infrastructure.DataContext;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Microsoft.Win32;
 using ThopEasyPlus.DataModel;
 using ThopEasyPlus.TherapyLogAndPmpFileHandling;

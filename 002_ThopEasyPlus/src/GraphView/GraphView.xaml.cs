@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Meltenex.Infrastructure.Commanding;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using OxyPlot;
 using ThopEasyPlus.Pane;
 

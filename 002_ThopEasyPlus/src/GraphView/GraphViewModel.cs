@@ -16,7 +16,7 @@ namespace ThopEasyPlus.GraphView
     using Meltenex.Infrastructure.Commanding;
     using Meltenex.Infrastructure.DataContext;
     using Meltenex.Infrastructure.Selection;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     using OxyPlot;
     using OxyPlot.Annotations;
     using OxyPlot.Axes;

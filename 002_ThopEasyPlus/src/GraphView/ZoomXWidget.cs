@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using Meltenex.Infrastructure.Commanding;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using OxyPlot;
 using OxyPlot.Axes;
 using Plot = OxyPlot.Wpf.Plot;

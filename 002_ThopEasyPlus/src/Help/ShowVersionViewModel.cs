@@ -4,7 +4,7 @@ using Meltenex.Infrastructure.UserNotification;
 using Meltenex.Infrastructure.WpfHelpers;
 using GalaSoft.MvvmLight.Command;
 using Meltenex.Infrastructure.Commanding;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Windows;
 
 namespace ThopEasyPlus.Help

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Markup;
 using ThopEasyPlus.MainWindow;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Meltenex.Infrastructure.Commanding;
 
 namespace ThopEasyPlus.MainWindow

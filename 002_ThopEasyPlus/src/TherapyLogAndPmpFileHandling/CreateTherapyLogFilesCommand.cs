@@ -1,6 +1,6 @@
 using Meltenex.Infrastructure.Commanding;
 using Microsoft.Win32;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Reflection;
 using System.IO;
 

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using Microsoft.Win32;
-using Microsoft.Practices.Unity;
+using Unity;
 using Meltenex.Infrastructure.Commanding;
 using ThopEasyPlusRes;
 

@@ -10,8 +10,8 @@ using log4net;
 using Meltenex.Infrastructure.UserNotification;
 using ThopEasyPlus.Settings;
 using ThopEasyPlusRes;
-using Microsoft.Practices.Unity;
-using Microsoft.Practices.ServiceLocation;
+using Unity;
+using CommonServiceLocator;
 using System.Linq;
 using System.Windows;
 

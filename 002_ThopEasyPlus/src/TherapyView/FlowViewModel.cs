@@ -1,7 +1,7 @@
 using System.Linq;
 using GalaSoft.MvvmLight;
 using Meltenex.Infrastructure.Commanding;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using ThopEasyPlus.DataModel;
 using ThopEasyPlus.Development;
 using ThopEasyPlus.MainWindow;

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Globalization;
 using GalaSoft.MvvmLight;
 using Meltenex.Infrastructure.Commanding;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using ThopEasyPlus.DataModel;
 using ThopEasyPlus.MainWindow;
 using ThopEasyPlus.Development;
