@@ -1,0 +1,8 @@
+using Meltenex.Infrastructure.Commanding;
+
+namespace ThopEasyPlus.Communication
+{
+    public interface IReadInfoDataCommand : ICommand<ReadInfoDataCommandData>
+    {
+    }
+}

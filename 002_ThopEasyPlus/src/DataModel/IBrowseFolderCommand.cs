@@ -1,0 +1,8 @@
+using Meltenex.Infrastructure.Commanding;
+
+namespace ThopEasyPlus.DataModel
+{
+    public interface IBrowseFolderCommand : ICommand<BrowseFolderCommandData>
+    {
+    }
+}

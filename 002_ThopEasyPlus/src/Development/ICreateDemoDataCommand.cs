@@ -1,0 +1,8 @@
+using Meltenex.Infrastructure.Commanding;
+
+namespace ThopEasyPlus.Development
+{
+    public interface ICreateDemoDataCommand : ICommand<CreateDemoDataCommandData>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Meltenex.Infrastructure.Commanding;
+
+namespace ThopEasyPlus.Export
+{
+    public interface IExportToExcelCommand : ICommand<ExportToExcelCommandData>
+    {
+    }
+}

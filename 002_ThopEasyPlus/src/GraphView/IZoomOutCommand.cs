@@ -1,0 +1,8 @@
+using Meltenex.Infrastructure.Commanding;
+
+namespace ThopEasyPlus.GraphView
+{
+    public interface IZoomOutCommand : ICommand<ZoomOutCommandData>
+    {
+    }
+}

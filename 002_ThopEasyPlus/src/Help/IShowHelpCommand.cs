@@ -1,0 +1,8 @@
+using Meltenex.Infrastructure.Commanding;
+
+namespace ThopEasyPlus.Help
+{
+    public interface IShowHelpCommand : ICommand<ShowHelpCommandData>
+    {
+    }
+}

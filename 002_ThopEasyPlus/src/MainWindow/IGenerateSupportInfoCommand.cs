@@ -1,0 +1,8 @@
+using Meltenex.Infrastructure.Commanding;
+
+namespace ThopEasyPlus.MainWindow
+{
+    public interface IGenerateSupportInfoCommand : ICommand<GenerateSupportInfoCommandData>
+    {
+    }
+}

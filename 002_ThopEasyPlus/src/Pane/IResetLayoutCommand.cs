@@ -1,0 +1,8 @@
+using Meltenex.Infrastructure.Commanding;
+
+namespace ThopEasyPlus.Pane
+{
+    public interface IResetLayoutCommand : ICommand<ResetLayoutCommandData>
+    {
+    }
+}

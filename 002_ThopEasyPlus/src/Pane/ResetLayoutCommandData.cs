@@ -1,0 +1,14 @@
+using Meltenex.Infrastructure.Commanding;
+
+namespace ThopEasyPlus.Pane
+{
+    public class ResetLayoutCommandData : ICommandData
+    {
+        /// <summary>
+        /// Success flags set by the command handler.
+        /// </summary>
+        public bool CanExecuteSuccess { get; set; }
+
+        public bool ExecuteSuccess { get; set; }
+    }
+}

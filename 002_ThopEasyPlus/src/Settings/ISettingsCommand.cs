@@ -1,0 +1,8 @@
+using Meltenex.Infrastructure.Commanding;
+
+namespace ThopEasyPlus.Settings
+{
+    public interface ISettingsCommand : ICommand<SettingsCommandData>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Meltenex.Infrastructure.Commanding;
+
+namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
+{
+    public interface ISaveLogFileCommand : ICommand<SaveLogFileCommandData>
+    {
+    }
+}
