@@ -1,0 +1,40 @@
+using System;
+using System.Configuration;
+using System.IO;
+using Meltenex.Infrastructure.FileMonitor;
+using Xunit;
+
+namespace ThopEasyPlus.Tests.Settings
+{
+    public class CustomSettingsProviderTests
+    {
+        public CustomSettingsProviderTests()
+        {
+            // Mono takes LocalApplicationData from XDG_DATA_HOME.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "ThopEasyPlus.Tests"));
+        }
+
+        [Fact]
+        public void SettingsSavedThroughSettingsDefaultAreReadByAFreshProvider()
+        {
+            var settings = Properties.Settings.Default;
+            string hospital = "Ward " + Guid.NewGuid();
+            settings.HospitalName = hospital;
+            settings.Save();
+            var savingProvider = (CustomSettingsProvider)settings.Providers[nameof(CustomSettingsProvider)];
+
+            var provider = new CustomSettingsProvider();
+            provider.Initialize(null, null);
+            provider.ApplicationName = savingProvider.ApplicationName;
+            var values = provider.GetPropertyValues(settings.Context, settings.Properties);
+
+            Assert.Equal(hospital, values["HospitalName"].PropertyValue);
+            Assert.True(File.Exists(provider.UserConfigFile));
+
+            // Nothing stored yet: the DefaultSettingValue is returned.
+            provider.ApplicationName = "NoSavedSettings" + Guid.NewGuid();
+            values = provider.GetPropertyValues(settings.Context, settings.Properties);
+            Assert.Equal(1164, values["MainWindowWidth"].PropertyValue);
+        }
+    }
+}
