@@ -5,6 +5,7 @@ namespace Meltenex.Infrastructure.UserNotification
 
     using log4net;
     using Xceed.Wpf.Toolkit;
+    using MessageBox = Xceed.Wpf.Toolkit.MessageBox;
 
     public class UserNotification : IUserNotification
     {

@@ -109,7 +109,7 @@ namespace ThopEasyPlus.GraphView
 
                     // false: the series data is not updated, only redrawn with the new axis
                     // ranges.
-                    plot.RefreshPlot(false);
+                    plot.InvalidatePlot(false);
                 }
 }
         }
