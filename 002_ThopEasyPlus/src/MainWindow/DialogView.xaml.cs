@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 using Meltenex.Infrastructure.UserNotification;
@@ -64,6 +65,35 @@ namespace ThopEasyPlus.MainWindow
       // The DataContext is disposed when the dispatcher shuts down, not when this window closes.
       Dispatcher.ShutdownStarted += OnDispatcherOnShutdownStarted;
       PreviewKeyDown += OnPreviewKeyDown;
+      var dialogViewModel = (DialogViewModel)DataContext;
+      dialogViewModel.PropertyChanged += OnDialogViewModelPropertyChanged;
+      Closed += (sender, args) => dialogViewModel.PropertyChanged -= OnDialogViewModelPropertyChanged;
+    }
+
+    /// <summary>
+    /// Closes the window once the view model has a result.
+    /// </summary>
+    private void OnDialogViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
+    {
+      var dialogResult = ((DialogViewModel)sender).DialogResult;
+      if (e.PropertyName != "DialogResult" || dialogResult == null)
+      {
+        return;
+      }
+
+      try
+      {
+        // Only a window shown with ShowDialog takes a result: it closes, and ShowDialog returns it.
+        DialogResult = dialogResult;
+      }
+      catch (InvalidOperationException)
+      {
+        // A modeless dialog, such as the progress dialog, closes only on a true result.
+        if (dialogResult == true)
+        {
+          Close();
+        }
+      }
     }
 
     private void OnDispatcherOnShutdownStarted(object sender, EventArgs eventArgs)
