@@ -172,9 +172,21 @@ namespace ThopEasyPlus.ComLibWrapper
             return returnString;
         }
 
-        public void SetSerial(string serialNumber)
+        /// <summary>
+        /// Writes the serial number, zero-terminated and cut off at 32 bytes, into the serial field.
+        /// Used for pump files whose header could not be read.
+        /// </summary>
+        public unsafe void SetSerial(string serialNumber)
         {
-            throw new NotSupportedException("The SerialNumber must be read by reading a real Info Structure, this method is only to open legacy files in Development mode!");
+            byte[] data = System.Text.Encoding.ASCII.GetBytes(serialNumber + "\0");
+
+            fixed (byte* bytePointer = &this.serialNbr)
+            {
+                for (int i = 0; i < Math.Min(32, data.Length); i++)
+                {
+                    bytePointer[i] = data[i];
+                }
+            }
         }
 
         public static bool CheckCrc(PumpInfoHeader thePump)

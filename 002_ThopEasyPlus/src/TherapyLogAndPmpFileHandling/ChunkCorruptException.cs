@@ -30,6 +30,13 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
         }
     }
 
+    /// <summary>
+    /// Key of a validation error's text, beside ErrorType.
+    /// </summary>
+    public class ErrorText
+    {
+    }
+
     public class ChunkCorruptException : TherapyLogFileException
     {
         public ChunkCorruptException(String text) : base(text)

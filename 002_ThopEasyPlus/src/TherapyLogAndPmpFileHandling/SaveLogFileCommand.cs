@@ -25,9 +25,7 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
             {
                 var saveFileDialog = new SaveFileDialog();
                 saveFileDialog.DefaultExt = ".log";
-                // This resolves the enum name "Personal" against the current directory. It is not
-                // the real Documents folder path.
-                saveFileDialog.InitialDirectory = Path.GetFullPath(Environment.SpecialFolder.Personal.ToString());
+                saveFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                 saveFileDialog.Filter = string.Format("{0}|{1}|{2}", DataContextRes.FileDialogFilterLogFiles,
                     DataContextRes.FileDialogFilterThopEasyFiles, DataContextRes.FileDialogFilterThopEasyPlusFiles);
                 var dialogResult = saveFileDialog.ShowDialog();

@@ -39,7 +39,7 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
             get { return structConverter; }
         }
 
-        public ApplicationRunningMode ApplicationRunningMode { get; set; }
+        public ApplicationRunningMode ApplicationRunningMode { get; set; } = Util.GetApplicationRunningMode();
 
         #endregion
 
@@ -190,6 +190,7 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
                         var minorFwVersion = pumpHeader.MinorFwVersion;
                         Log.InfoFormat("Pump Header from pump sn#:{0}, hw:{1}, fw:{2}.{3}", serialNumber,
                                         hardwareVersion, majorFwVersion, minorFwVersion);                    
+                        therapyLogFile.SerialNumber = serialNumber;
                     }
                     
                 }
@@ -245,9 +246,8 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
                     therapyLogFile.SerialNumber = pumpHeader.SerialNbr;
                 }
                 var tmp = new ZaldabexLogChunk();
-                // Reads only while more than one whole chunk remains. A trailing part of a chunk,
-                // or a final chunk that ends exactly at the end of the file, is left unread.
-                while (readFile.Position < (long)(readFile.Length - Marshal.SizeOf(tmp)))
+                // Reads every whole chunk; a trailing part of a chunk is left unread.
+                while (readFile.Position <= (long)(readFile.Length - Marshal.SizeOf(tmp)))
                 {
                     var currentChunk = StructConverter.ReadStruct<ZaldabexLogChunk>(readFile);
                     therapyLogFile.AddLogChunk(currentChunk);
@@ -272,7 +272,7 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
             {
                 throw new ArgumentException(string.Format("The passed directory {0} does not exist.", targetPath));
             }
-            if ((type != FileType.pmp) && (Util.GetApplicationRunningMode() != ApplicationRunningMode.DebugMode))
+            if ((type != FileType.pmp) && (Util.GetApplicationRunningMode() != ApplicationRunningMode.DevelopmentMode))
             {
                 throw new ArgumentException(string.Format("Log files cannot be extracted from the given file type: {0}", type.ToString()));
             }

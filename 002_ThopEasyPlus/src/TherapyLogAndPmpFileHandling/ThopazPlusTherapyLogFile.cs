@@ -4,6 +4,11 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
     {
         #region ITherapyLogFile Members
 
+        public PumpType Pump
+        {
+            get { return PumpType.ThopazPlus; }
+        }
+
         /// <summary>
         /// Zero, while SaveLogFile writes a version 2000 file that starts with two headers.
         /// </summary>
