@@ -5,8 +5,6 @@ using CommonServiceLocator;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Meltenex.Infrastructure.UserNotification;
-using ThopEasyPlus.Archive;
-using ThopEasyPlus.Progress;
 using ThopEasyPlus.Properties;
 
 namespace ThopEasyPlus.Communication

@@ -43,17 +43,18 @@ namespace ThopEasyPlus.MainWindow
       handled = true;
       switch (msg)
       {
-        case (Int32)ComLibWrapper.ComLibMessages.WM_SESSION_READY:
-        case (Int32)ComLibWrapper.ComLibMessages.WM_COM_ERROR:
-        case (Int32)ComLibWrapper.ComLibMessages.WM_SESSION_DESTROYED:
-        case (Int32)ComLibWrapper.ComLibMessages.WM_COM_CLOSED:
-        case (Int32)ComLibWrapper.ComLibMessages.WM_TT1_DETECTED:
-        case (Int32)ComLibWrapper.ComLibMessages.WM_THERAPY_STATUS:
-        case (Int32)ComLibWrapper.ComLibMessages.WM_THERAPY_VALUES:
-        case (Int32)ComLibWrapper.ComLibMessages.WM_THERAPY_PAUSED:
-        case (Int32)ComLibWrapper.ComLibMessages.WM_THERAPY_STOPPED:
-        case (Int32)ComLibWrapper.ComLibMessages.WM_USER_ACTION:
-        case (Int32)ComLibWrapper.ComLibMessages.WM_THERAPY_MILK:
+        case (Int32)ComLibWrapper.ComLibMessages.WM_USER:
+        case (Int32)ComLibWrapper.ComLibMessages.WM_RD_INFO_DONE:
+        case (Int32)ComLibWrapper.ComLibMessages.WM_RD_LOG_DONE:
+        case (Int32)ComLibWrapper.ComLibMessages.WM_PROGRESS:
+        case (Int32)ComLibWrapper.ComLibMessages.WM_ERROR:
+        case (Int32)ComLibWrapper.ComLibMessages.WM_PURGE_DONE:
+        case (Int32)ComLibWrapper.ComLibMessages.WM_INITIALIZATION_DONE:
+        case (Int32)ComLibWrapper.ComLibMessages.WM_NO_PUMP_FOUND:
+        case (Int32)ComLibWrapper.ComLibMessages.WM_READ_CANCELLED:
+        case (Int32)ComLibWrapper.ComLibMessages.WM_NO_PUMP_FILE_FOUND:
+        case (Int32)ComLibWrapper.ComLibMessages.WM_NO_PUMP_FILE_FOUND_DONE:
+        case (Int32)ComLibWrapper.ComLibMessages.WM_READ_ERROR:
           {
             // Each message gets a new command, which is disposed right after Execute. No command
             // data carries over from one message to the next.

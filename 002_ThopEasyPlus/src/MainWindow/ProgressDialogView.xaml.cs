@@ -8,7 +8,7 @@ namespace ThopEasyPlus.MainWindow
     public partial class ProgressDialogView : UserControl
     {
         /// <summary>
-        /// Loads the empty XAML body; the control has no content or logic of its own.
+        /// Loads the XAML body; the control has no logic of its own.
         /// </summary>
         public ProgressDialogView()
         {
