@@ -38,9 +38,9 @@ namespace ThopEasyPlus.MainWindow
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
             if (prePerformSuccess)
             {
-                // The date is in UTC with "hh", a 12-hour clock, so 01:00 and 13:00 give the same
-                // name.
-                string currentDate = DateTime.Now.ToUniversalTime().ToString("yyyy-MM-dd-hh-mm-ss");
+                // The date is in UTC with "HH", a 24-hour clock, so 01:00 and 13:00 give different
+                // names.
+                string currentDate = DateTime.Now.ToUniversalTime().ToString("yyyy-MM-dd-HH-mm-ss");
                 zipFileName = string.Format("{0} {1}.zip", "SupportFiles", currentDate);
                 // File selection runs outside the try block; any failure there is reported on its
                 // own and the zip is still built from whatever was found.
