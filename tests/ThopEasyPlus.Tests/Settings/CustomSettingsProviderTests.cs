@@ -6,6 +6,8 @@ using Xunit;
 
 namespace ThopEasyPlus.Tests.Settings
 {
+    // Tests that save Properties.Settings.Default share one user.config and must not run at once.
+    [Collection("UserSettings")]
     public class CustomSettingsProviderTests
     {
         public CustomSettingsProviderTests()
