@@ -6,21 +6,13 @@ namespace ThopEasyPlus.Export
     /// <summary>
     /// CsvDataRowMap
     /// </summary>
-    public class CsvDataRowMap : CsvClassMap<CsvDataRow>
+    public class CsvDataRowMap : ClassMap<CsvDataRow>
     {
         /// <summary>
         /// CsvDataRowMap
         /// </summary>
         /// <param name="exportFluidValues">exportFluidValues</param>
         public CsvDataRowMap(bool exportFluidValues)
-        {
-            this.exportFluidValues = exportFluidValues;
-        }
-
-        /// <summary>
-        /// CreateMap
-        /// </summary>
-        public override void CreateMap()
         {
             // Indexes skip 5 so the fluid column can sit between flow and event when it is
             // exported.
@@ -42,7 +34,5 @@ namespace ThopEasyPlus.Export
                 Map(row => row.Fluid).Ignore();
             }
         }
-
-        private readonly bool exportFluidValues;
     }
 }

@@ -63,7 +63,7 @@ namespace ThopEasyPlus.Export
         // culture's tools expect.
         using(var streamWriter = new StreamWriter(CommandData.FilePath, false, Encoding.Default))
         {
-          var config = new CsvConfiguration();
+          var config = new Configuration();
           // With the current culture, a decimal comma may appear. The semicolon delimiter keeps
           // such values in one column.
           config.CultureInfo = CultureInfo.CurrentCulture;
@@ -77,6 +77,7 @@ namespace ThopEasyPlus.Export
             var exportData = exportDataGenerator.GetExportData();
             
             csvWriter.WriteHeader<CsvDataRow>();
+            csvWriter.NextRecord();
             foreach(var timeStamp in exportData.Keys.OrderBy(x => x))
             {
               CsvDataRow dataRow = exportData[timeStamp];
@@ -90,6 +91,7 @@ namespace ThopEasyPlus.Export
                 dataRow.PresetPressure = null;
               }
               csvWriter.WriteRecord(dataRow);
+              csvWriter.NextRecord();
             }
           }
         }

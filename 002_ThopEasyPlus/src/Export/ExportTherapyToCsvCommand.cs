@@ -57,7 +57,7 @@ namespace ThopEasyPlus.Export
             {
                 using (var writer = new StreamWriter(CommandData.FilePath, false, Encoding.UTF8))
                 {
-                    var configuration = new CsvConfiguration();
+                    var configuration = new Configuration();
                     // Values use the current culture. A semicolon delimiter keeps decimal commas
                     // from splitting fields.
                     configuration.CultureInfo = CultureInfo.CurrentCulture;
@@ -81,7 +81,9 @@ namespace ThopEasyPlus.Export
 
                         // The result is one header line followed by a single data row.
                         csv.WriteHeader<CsvTherapyRow>();
+                        csv.NextRecord();
                         csv.WriteRecord(row);
+                        csv.NextRecord();
                     }
                 }
 

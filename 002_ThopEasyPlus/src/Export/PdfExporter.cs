@@ -67,19 +67,19 @@ namespace ThopEasyPlus.Export
 			this.CreateEmptyPdf(out doc, out page);
 
 			var image = GetImageFromUiElement(uiElement);
-			var xImage = XImage.FromGdiPlusImage(image);
+			var xImage = XImage.FromStream(image);
 
 			// Scales the high-DPI bitmap back to its on-screen size so the page shows it at layout
-			// size.
-			var imageWidth = xImage.PointWidth * this.zoomOutFactor;
-			var imageHeight = xImage.PointHeight * this.zoomOutFactor;
+			// size: the pixels taken at 96 DPI, times 96 / render DPI.
+			var imageWidth = XUnit.FromPresentation(xImage.PixelWidth).Point * this.zoomOutFactor;
+			var imageHeight = XUnit.FromPresentation(xImage.PixelHeight).Point * this.zoomOutFactor;
 
 			// Shrinks only when the image exceeds the page; the factor is never above 1.
 			var resizingFactor = this.GetResizingFactor(imageWidth, imageHeight, page);
 			// Offsets center the scaled image, e.g. a 400 pt wide image on an 842 pt page starts
 			// at x = 221.
-			var x = page.Width / 2 - xImage.PointWidth * (this.zoomOutFactor / 2) * resizingFactor;
-			var y = page.Height / 2 - xImage.PointHeight * (this.zoomOutFactor / 2) * resizingFactor;
+			var x = page.Width.Point / 2 - imageWidth / 2 * resizingFactor;
+			var y = page.Height.Point / 2 - imageHeight / 2 * resizingFactor;
 
 			var xgraph = XGraphics.FromPdfPage(page);
 			xgraph.DrawImage(xImage, x, y, imageWidth * resizingFactor, imageHeight * resizingFactor);
@@ -122,7 +122,7 @@ namespace ThopEasyPlus.Export
 			double resizingFactor;
 
 			// An image that fits on both axes is drawn at its own size.
-			if (imageWidth <= page.Width && imageHeight <= page.Height)
+			if (imageWidth <= page.Width.Point && imageHeight <= page.Height.Point)
 			{
 				resizingFactor = 1;
 			}
@@ -131,14 +131,14 @@ namespace ThopEasyPlus.Export
 				double xResizingFactor = 1;
 				double yResizingFactor = 1;
 
-				if (page.Width < imageWidth)
+				if (page.Width.Point < imageWidth)
 				{
-					xResizingFactor = page.Width / imageWidth;
+					xResizingFactor = page.Width.Point / imageWidth;
 				}
 
-				if (page.Height < imageHeight)
+				if (page.Height.Point < imageHeight)
 				{
-					yResizingFactor = page.Height / imageHeight;
+					yResizingFactor = page.Height.Point / imageHeight;
 				}
 
 				// The smaller factor keeps the aspect ratio while fitting both width and height.
@@ -152,8 +152,8 @@ namespace ThopEasyPlus.Export
 		/// Gets the image from UI element.
 		/// </summary>
 		/// <param name="element">The element.</param>
-		/// <returns></returns>
-		private System.Drawing.Image GetImageFromUiElement(UIElement element)
+		/// <returns>The rendered bitmap as PNG, positioned at its start.</returns>
+		private Stream GetImageFromUiElement(UIElement element)
 		{
 			Size renderingSize = element.RenderSize;
 			// Pixel size is the render size times the zoom factor, e.g. 800 x 600 at 2.0 gives
@@ -176,11 +176,12 @@ namespace ThopEasyPlus.Export
 
 			rbtm.Render(drawingVisual);
 
-			// Converts the WPF bitmap to a GDI+ image by passing it through the clipboard, which
-			// replaces whatever the clipboard held.
-			Clipboard.SetImage(rbtm);
-			var imageFromClipboard = System.Windows.Forms.Clipboard.GetImage();
-			return imageFromClipboard;
+			var encoder = new PngBitmapEncoder();
+			encoder.Frames.Add(BitmapFrame.Create(rbtm));
+			var pngStream = new MemoryStream();
+			encoder.Save(pngStream);
+			pngStream.Position = 0;
+			return pngStream;
 		}
 
 		#endregion
