@@ -212,10 +212,10 @@ using System.Linq;
                 int counter = registrarList.Count - 1;
                 while (counter >= 0)
                 {
-                    IDataDeletedRegistrar<D> registrar = registrarList[counter] as IDataDeletedRegistrar<D>;
+                    IDataDeletingRegistrar<D> registrar = registrarList[counter] as IDataDeletingRegistrar<D>;
                     if (registrar != null)
                     {
-                        registrar.OnDataDeleted(data);
+                        registrar.OnDataDeleting(data);
                     }
                     counter--;
                 }

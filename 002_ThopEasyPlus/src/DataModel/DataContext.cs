@@ -414,27 +414,6 @@ namespace ThopEasyPlus.DataModel
 
         private void OnDataTableOnRowDeleting(object sender, DataRowChangeEventArgs dataRowChangeEventArgs)
         {
-            NotifyDataDeleted(dataRowChangeEventArgs.Row);
-            foreach (Type inter in dataRowChangeEventArgs.Row.GetType().GetInterfaces())
-            {
-                if (inter == typeof(IFlowData))
-                    NotifyDataDeleted(dataRowChangeEventArgs.Row as IFlowData);
-                else if ( inter == typeof(IMeasuredPressureData) )
-                    NotifyDataDeleted(dataRowChangeEventArgs.Row as IMeasuredPressureData);
-                else if ( inter == typeof(IPresetPressureData) )
-                    NotifyDataDeleted(dataRowChangeEventArgs.Row as IPresetPressureData);
-                else if ( inter == typeof(IEventData) )
-                    NotifyDataDeleted(dataRowChangeEventArgs.Row as IEventData);
-                else if ( inter == typeof(IFluidData) )
-                    NotifyDataDeleted(dataRowChangeEventArgs.Row as IFluidData);
-                else if ( inter == typeof(ITherapyData) )
-                    NotifyDataDeleted(dataRowChangeEventArgs.Row as ITherapyData);
-            }
-
-        }
-
-        private void OnDataTableOnRowDeleted(object sender, DataRowChangeEventArgs dataRowChangeEventArgs)
-        {
             NotifyDataDeleting(dataRowChangeEventArgs.Row);
             foreach (Type inter in dataRowChangeEventArgs.Row.GetType().GetInterfaces())
             {
@@ -450,6 +429,27 @@ namespace ThopEasyPlus.DataModel
                     NotifyDataDeleting(dataRowChangeEventArgs.Row as IFluidData);
                 else if ( inter == typeof(ITherapyData) )
                     NotifyDataDeleting(dataRowChangeEventArgs.Row as ITherapyData);
+            }
+
+        }
+
+        private void OnDataTableOnRowDeleted(object sender, DataRowChangeEventArgs dataRowChangeEventArgs)
+        {
+            NotifyDataDeleted(dataRowChangeEventArgs.Row);
+            foreach (Type inter in dataRowChangeEventArgs.Row.GetType().GetInterfaces())
+            {
+                if (inter == typeof(IFlowData))
+                    NotifyDataDeleted(dataRowChangeEventArgs.Row as IFlowData);
+                else if ( inter == typeof(IMeasuredPressureData) )
+                    NotifyDataDeleted(dataRowChangeEventArgs.Row as IMeasuredPressureData);
+                else if ( inter == typeof(IPresetPressureData) )
+                    NotifyDataDeleted(dataRowChangeEventArgs.Row as IPresetPressureData);
+                else if ( inter == typeof(IEventData) )
+                    NotifyDataDeleted(dataRowChangeEventArgs.Row as IEventData);
+                else if ( inter == typeof(IFluidData) )
+                    NotifyDataDeleted(dataRowChangeEventArgs.Row as IFluidData);
+                else if ( inter == typeof(ITherapyData) )
+                    NotifyDataDeleted(dataRowChangeEventArgs.Row as ITherapyData);
             }
         }
 
@@ -712,12 +712,12 @@ namespace ThopEasyPlus.DataModel
                         // The event code starts as the chunk's error code. Start, stop and set
                         // events later overwrite it with 0, and the other cases use it to build
                         // resource keys and short names.
-                        eventData.EventCode = (uint)logChunk.Data.EventData.ErrorCode;
+                        eventData.EventCode = (ushort)logChunk.Data.EventData.ErrorCode;
                         eventData.TimeStamp = time;
                         eventData.EventDescription = "Undefined Event!";
-                        // In Debug mode every event is processed. Otherwise only events passing
-                        // EventFilter reach the table, and the rest are just logged by name.
-                        if ( ApplicationRunningMode == ApplicationRunningMode.Debug || EventFilter.IsVisibleInReleaseMode( logChunk ) )
+                        // In development mode every event is processed. Otherwise only events
+                        // passing EventFilter reach the table, and the rest are just logged by name.
+                        if ( ApplicationRunningMode == ApplicationRunningMode.DevelopmentMode || EventFilter.IsVisibleInReleaseMode( logChunk ) )
                         {
                             ProcessEventData( logChunk, eventData );
                         }
@@ -909,21 +909,21 @@ namespace ThopEasyPlus.DataModel
                                                                                ref logEntries);
                                 if (getTherapyDataResult == 0)
                                 {
-                                    var therapyData = this.TherapyTable.CreateTherapy();
-                                    therapyData.FirstName = nameFirst.ToString();
-                                    therapyData.LastName = nameLast.ToString();
-                                    therapyData.Remarks = unit.ToString();
-                                    therapyData.SerialNumber = serialNumber.ToString();
-                                    therapyData.Date = date.ToString();
+                                    var thpTherapyData = this.TherapyTable.CreateTherapy();
+                                    thpTherapyData.FirstName = nameFirst.ToString();
+                                    thpTherapyData.LastName = nameLast.ToString();
+                                    thpTherapyData.Remarks = unit.ToString();
+                                    thpTherapyData.SerialNumber = serialNumber.ToString();
+                                    thpTherapyData.Date = date.ToString();
                                     // A gender value of 1 maps to male. Any other value maps to
                                     // female.
-                                    therapyData.Sex = gender == 1 ? GenderType.Male : GenderType.Female;
+                                    thpTherapyData.Sex = gender == 1 ? GenderType.Male : GenderType.Female;
                                     uint therapyNumberUint;
                                     // If parsing fails, therapyNumberUint is left at 0, and that
                                     // is stored.
                                     UInt32.TryParse(therapyNumber.ToString(), out therapyNumberUint);
-                                    therapyData.TherapyNumber = therapyNumberUint;
-                                    this.TherapyTable.AddTherapy(therapyData);
+                                    thpTherapyData.TherapyNumber = therapyNumberUint;
+                                    this.TherapyTable.AddTherapy(thpTherapyData);
 
                                     var getTherapyLogData = new BinFileGetTherapyLogData();
                                     for (int i = 0; i < logEntries; i++)

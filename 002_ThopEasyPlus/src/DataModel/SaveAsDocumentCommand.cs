@@ -21,9 +21,8 @@ namespace ThopEasyPlus.DataModel
             bool prePerformSuccess = false;
 
             var saveFileDialog = new SaveFileDialog();
-            // The default extension is "tphx"; the recent-files icon check instead tests for
-            // "thp"/"thpx".
-            saveFileDialog.DefaultExt = "*.tphx";
+            // The default extension is "thpx", the one FileTypeMapper maps to Thpx.
+            saveFileDialog.DefaultExt = "thpx";
             saveFileDialog.Filter = ThopEasyPlusRes.DataContextRes.FileDialogFilterThopEasyPlusFiles;
             CommandData.FileType = FileType.Unsupported;
             var result = saveFileDialog.ShowDialog(System.Windows.Application.Current.MainWindow);

@@ -22,11 +22,11 @@ namespace ThopEasyPlus.MainWindow
 
             // The ".thpx" check must not come first, because a path ending in "thp" never ends in
             // "thpx"; both checks ignore the dot and letter case.
-            if (FullPath.EndsWith("thp"))
+            if (FullPath.EndsWith("thp", StringComparison.OrdinalIgnoreCase))
             {
                 Icon = ThopEasyPlusRes.MainWindowRes.ThpPng;
             }
-            else if (FullPath.EndsWith("thpx"))
+            else if (FullPath.EndsWith("thpx", StringComparison.OrdinalIgnoreCase))
             {
                 Icon = ThopEasyPlusRes.MainWindowRes.ThpxPng;
             }

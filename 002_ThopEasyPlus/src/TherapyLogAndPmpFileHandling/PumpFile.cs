@@ -54,7 +54,7 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
                 InfoHeader.SetSerial("#######");
 
                 // if mode is debug 
-                if(ApplicationRunningMode.DebugMode == this.applicationRunningMode)
+                if(ApplicationRunningMode.DevelopmentMode == this.applicationRunningMode)
                 {
                     Log.Warn("The FileHeader seems to be incorrect. Reset file stream and try to read plain spe log.");
                     // In debug mode the stream is rewound to 0, so the caller reads the whole file

@@ -272,7 +272,7 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
             {
                 throw new ArgumentException(string.Format("The passed directory {0} does not exist.", targetPath));
             }
-            if ((type != FileType.pmp) && (Util.GetApplicationRunningMode() != ApplicationRunningMode.DebugMode))
+            if ((type != FileType.pmp) && (Util.GetApplicationRunningMode() != ApplicationRunningMode.DevelopmentMode))
             {
                 throw new ArgumentException(string.Format("Log files cannot be extracted from the given file type: {0}", type.ToString()));
             }

@@ -55,7 +55,7 @@ namespace ThopEasyPlus.Utilities
         /// Pump timestamps count seconds from 1 January 2000, not from 1970. For example, 86400
         /// gives 2 January 2000 00:00.
         /// </summary>
-        public static DateTime EpochToDateTime(uint epoch)
+        public static DateTime EpochToDateTime(this uint epoch)
         {
             // The DateTime has Unspecified kind, so no time zone shift is applied to the result.
             var epochStart = new DateTime(2000, 1, 1);

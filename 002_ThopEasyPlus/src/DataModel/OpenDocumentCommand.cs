@@ -1,0 +1,66 @@
+using System.IO;
+using Meltenex.Infrastructure.Commanding;
+using Meltenex.Infrastructure.UserNotification;
+using ThopEasyPlusRes;
+
+namespace ThopEasyPlus.DataModel
+{
+    /// <summary>
+    /// Opens a .thpx, .thp, .log or .pmp file. A parameter naming an existing file, as an entry of
+    /// the recently used files passes, opens without the dialog; otherwise the open file dialog
+    /// starts in the folder or file that the parameter or CommandData.FilePath gives.
+    /// </summary>
+    public class OpenDocumentCommand : CommandBase<OpenDocumentCommandData>, IOpenDocumentCommand
+    {
+        private readonly IDataContext dataContext;
+        private readonly IShowFileDialog showFileDialog;
+
+        public OpenDocumentCommand(ICommandHandler commandHandler, IDataContext dataContext, IShowFileDialog showFileDialog)
+            : base(commandHandler)
+        {
+            this.dataContext = dataContext;
+            this.showFileDialog = showFileDialog;
+        }
+
+        /// <summary>
+        /// Cancel at the unsaved-changes prompt or in the dialog stops the command.
+        /// </summary>
+        public override bool PrePerform(object parameter)
+        {
+            Log.Info("OpenDocumentCommand triggered.");
+            if (!dataContext.CheckForUnsavedChanges())
+            {
+                return false;
+            }
+
+            var filePath = parameter as string;
+            if (!File.Exists(filePath))
+            {
+                var notificationFileDialog = new NotificationFileDialog
+                {
+                    FileDialogType = FileDialogType.OpenFileDialog,
+                    FilePath = string.IsNullOrEmpty(filePath) ? CommandData.FilePath : filePath,
+                    Filter = string.Format("{0}|{1}|{2}", DataContextRes.FileDialogFilterThopEasyPlusFiles,
+                                           DataContextRes.FileDialogFilterThopEasyFiles, DataContextRes.FileDialogFilterLogFiles)
+                };
+                if (showFileDialog.ShowFileDialog(notificationFileDialog) != true)
+                {
+                    return false;
+                }
+                filePath = notificationFileDialog.FilePath;
+            }
+
+            CommandData.FilePath = filePath;
+            CommandData.FileType = FileTypeMapper.ExtensionToType(Path.GetExtension(filePath));
+            return true;
+        }
+
+        /// <summary>
+        /// Loads CommandData.FilePath; called directly for a file given on the command line.
+        /// </summary>
+        public override bool Perform(object parameter, bool prePerformSuccess)
+        {
+            return prePerformSuccess && dataContext.LoadData(CommandData.FilePath, CommandData.FileType);
+        }
+    }
+}
