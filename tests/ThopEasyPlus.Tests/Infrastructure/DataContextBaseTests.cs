@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using Meltenex.Infrastructure.DataContext;
+using Xunit;
+
+namespace ThopEasyPlus.Tests.Infrastructure
+{
+    public class DataContextBaseTests
+    {
+        private class DeleteRegistrar : IDataDeletingRegistrar<string>, IDataDeletedRegistrar<string>
+        {
+            public readonly List<string> Calls = new List<string>();
+
+            public void OnDataDeleting(string data)
+            {
+                this.Calls.Add("Deleting " + data);
+            }
+
+            public void OnDataDeleted(string data)
+            {
+                this.Calls.Add("Deleted " + data);
+            }
+        }
+
+        [Fact]
+        public void DeletingAndDeletedReachTheirOwnRegistrarMethods()
+        {
+            var dataContext = new DataContextBase();
+            var registrar = new DeleteRegistrar();
+            dataContext.AddRegistrar(registrar);
+
+            dataContext.NotifyDataDeleting("a");
+            dataContext.NotifyDataDeleted("a");
+            dataContext.NotifyDataDeleting(1);
+
+            Assert.Equal(new[] { "Deleting a", "Deleted a" }, registrar.Calls);
+        }
+    }
+}
