@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using System.Linq;
+using ThopEasyPlus.MainWindow;
+using Xunit;
+
+namespace ThopEasyPlus.Tests.MainWindow
+{
+    public class RecentlyUsedFilesTests
+    {
+        public RecentlyUsedFilesTests()
+        {
+            // Mono takes LocalApplicationData from XDG_DATA_HOME.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "ThopEasyPlus.Tests"));
+        }
+
+        [Fact]
+        public void InsertedFilesMoveToTheTopStayWithinTheCapAndAreSaved()
+        {
+            if (File.Exists(ApplicationPaths.RecentlyUsedFiles))
+            {
+                File.Delete(ApplicationPaths.RecentlyUsedFiles);
+            }
+            var date = new DateTime(2015, 7, 3, 9, 5, 7);
+            var files = new RecentlyUsedFilesObservableCollection();
+            Assert.Empty(files);
+
+            for (int i = 0; i < 12; i++)
+            {
+                files.Insert(0, new RecentlyUsedFile("/data/" + i + ".log", date));
+            }
+            files.Insert(0, new RecentlyUsedFile("/data/5.log", date));
+
+            var expected = new[] { 5, 11, 10, 9, 8, 7, 6, 4, 3, 2 }.Select(i => "/data/" + i + ".log");
+            Assert.Equal(expected, files.Select(file => file.FullPath));
+            var reloaded = new RecentlyUsedFilesObservableCollection();
+            Assert.Equal(expected, reloaded.Select(file => file.FullPath));
+            Assert.Equal(date, reloaded[0].Date);
+        }
+    }
+}
