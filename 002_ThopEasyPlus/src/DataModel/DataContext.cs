@@ -578,9 +578,9 @@ namespace ThopEasyPlus.DataModel
             // The version row must exist before writing so that it is included in the saved XML.
             var fileVersionInformationRow = FileVersionInformationData;
 
-            // A document without a path, or one opened from a pump log, always goes through Save
-            // As. The log file is therefore never overwritten with XML.
-            if (string.IsNullOrEmpty(filePath) || fileType == FileType.Log)
+            // A document without a path, or one opened from any file other than .thpx, always goes
+            // through Save As. A log, pump or .thp file is therefore never overwritten with XML.
+            if (string.IsNullOrEmpty(filePath) || fileType != FileType.Thpx)
             {
                 saveAsDocumentCommand.Execute( null );
                 // Success comes from the Save As command's own result, which is false if the user
