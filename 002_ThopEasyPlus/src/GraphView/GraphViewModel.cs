@@ -101,14 +101,14 @@ namespace ThopEasyPlus.GraphView
         private double currentThumbValueInKPa;
         private double currentMinValueInKPa;
         private double currentMaxValueInKPa;
-        private IList<IDataPoint> originalMeasuredPressurePoints = new List<IDataPoint>();
-        private IList<IDataPoint> originalPresetPressurePoints = new List<IDataPoint>();
+        private IList<DataPoint> originalMeasuredPressurePoints = new List<DataPoint>();
+        private IList<DataPoint> originalPresetPressurePoints = new List<DataPoint>();
 
 
         public GraphViewModel()
         {
             this.plotModel = new PlotModel();
-            this.dateTimeAxis = new DateTimeAxis(AxisPosition.Bottom, null, null, DateTimeIntervalType.Auto);
+            this.dateTimeAxis = new DateTimeAxis { Position = AxisPosition.Bottom, IntervalType = DateTimeIntervalType.Auto };
             
             this.Title = GraphViewRes.GraphViewPanelTitle;
             this.ContentId = "GraphView";
@@ -149,7 +149,7 @@ namespace ThopEasyPlus.GraphView
             this.dateTimeAxis.MaximumPadding = 0.01;
             this.dateTimeAxis.MinimumPadding = 0.01;
 
-            this.linearAxisMlMin = new LinearAxis(AxisPosition.Right, double.NaN, double.NaN, null);
+            this.linearAxisMlMin = new LinearAxis { Position = AxisPosition.Right };
             this.linearAxisMlMin.MajorGridlineColor = OxyColor.FromUInt32(0xFF337DFF);
             this.linearAxisMlMin.MajorGridlineStyle = LineStyle.Solid;
             this.linearAxisMlMin.MinorTickSize = 0;
@@ -159,7 +159,7 @@ namespace ThopEasyPlus.GraphView
             this.linearAxisMlMin.Key = "FlowAxisKey";
             this.linearAxisMlMin.PositionTier = 0;
 
-            this.linearAxisMl = new LinearAxis(AxisPosition.Right, double.NaN, double.NaN, null);
+            this.linearAxisMl = new LinearAxis { Position = AxisPosition.Right };
             this.linearAxisMl.MajorGridlineColor = OxyColor.FromUInt32(0x88FFA500);
             this.linearAxisMl.MajorGridlineStyle = LineStyle.Solid;
             this.linearAxisMl.MinorTickSize = 0;
@@ -169,7 +169,7 @@ namespace ThopEasyPlus.GraphView
             this.linearAxisMl.Key = "FluidAxisKey";
             this.linearAxisMl.PositionTier = 1;
 
-            this.linearAxisPressure = new LinearAxis(AxisPosition.Left, double.NaN, double.NaN, null);
+            this.linearAxisPressure = new LinearAxis { Position = AxisPosition.Left };
             this.linearAxisPressure.MajorGridlineColor = OxyColor.FromUInt32(0x88D3D3D3);
             this.linearAxisPressure.MajorGridlineStyle = LineStyle.Solid;
             this.linearAxisPressure.MinorTickSize = 0;
@@ -877,9 +877,9 @@ namespace ThopEasyPlus.GraphView
                     this.lineAnnotation.X = middleOfAxis;
 
                     DateTime lineDate = DateTimeAxis.ToDateTime(this.lineAnnotation.X);
-                    this.selectionHandler.SetSelectedObject(this, lineDate);
+                    this.selectionHandler.SetSelectedObject(this, new MeasurementTime { TimeStamp = lineDate });
 
-                    this.plotModel.RefreshPlot(false);
+                    this.plotModel.InvalidatePlot(false);
                 }
             }
 
@@ -893,7 +893,7 @@ namespace ThopEasyPlus.GraphView
             {
                 this.SetAxisMaximaOnInitialValues(false);
 
-                this.plotModel.RefreshPlot(true);
+                this.plotModel.InvalidatePlot(true);
             }
 
             return perform;
@@ -951,7 +951,7 @@ namespace ThopEasyPlus.GraphView
 
                 this.ConvertToCurrentPressureUnit();
 
-                this.plotModel.RefreshPlot(true);
+                this.plotModel.InvalidatePlot(true);
             }
         }
 
@@ -974,7 +974,7 @@ namespace ThopEasyPlus.GraphView
 
                 this.ConvertToCurrentPressureUnit();
 
-                this.plotModel.RefreshPlot(true);
+                this.plotModel.InvalidatePlot(true);
             }
             else
             {
@@ -987,7 +987,7 @@ namespace ThopEasyPlus.GraphView
 
                 this.ConvertToCurrentPressureUnit();
 
-                this.plotModel.RefreshPlot(true);
+                this.plotModel.InvalidatePlot(true);
             }
         }
 
@@ -1010,7 +1010,7 @@ namespace ThopEasyPlus.GraphView
 
                 this.ConvertToCurrentPressureUnit();
 
-                this.plotModel.RefreshPlot(true);
+                this.plotModel.InvalidatePlot(true);
             }
         }
 
@@ -1025,7 +1025,7 @@ namespace ThopEasyPlus.GraphView
 
                 this.ConvertToCurrentPressureUnit();
 
-                this.plotModel.RefreshPlot(true);
+                this.plotModel.InvalidatePlot(true);
             }
         }
 
@@ -1266,26 +1266,31 @@ namespace ThopEasyPlus.GraphView
             // step pairs that share a timestamp keep their insertion order.
             if (makeAxisPoints)
             {
-                IList<IDataPoint> sortedFlow = this.lineSeriesFlow.Points.OrderBy(point => point.X).ToList();
-                this.lineSeriesFlow.Points = sortedFlow;
+                IList<DataPoint> sortedFlow = this.lineSeriesFlow.Points.OrderBy(point => point.X).ToList();
+                this.lineSeriesFlow.Points.Clear();
+                this.lineSeriesFlow.Points.AddRange(sortedFlow);
 
-                IList<IDataPoint> sortedMeasuredPressure = this.lineSeriesMeasuredPressure.Points.OrderBy(point => point.X).ToList();
-                this.lineSeriesMeasuredPressure.Points = sortedMeasuredPressure;
+                IList<DataPoint> sortedMeasuredPressure = this.lineSeriesMeasuredPressure.Points.OrderBy(point => point.X).ToList();
+                this.lineSeriesMeasuredPressure.Points.Clear();
+                this.lineSeriesMeasuredPressure.Points.AddRange(sortedMeasuredPressure);
 
-                IList<IDataPoint> sortedFluid = this.lineSeriesFluid.Points.OrderBy(point => point.X).ToList();
-                this.lineSeriesFluid.Points = sortedFluid;
+                IList<DataPoint> sortedFluid = this.lineSeriesFluid.Points.OrderBy(point => point.X).ToList();
+                this.lineSeriesFluid.Points.Clear();
+                this.lineSeriesFluid.Points.AddRange(sortedFluid);
 
                 // Points and Points2 are sorted separately; the area relies on both lists having
                 // matching X values in the same order.
-                IList<IDataPoint> sortedSetPressure = this.areaSeriesSetPressure.Points.OrderBy(point => point.X).ToList();
-                IList<IDataPoint> sortedSetPressure2 = this.areaSeriesSetPressure.Points2.OrderBy(point2 => point2.X).ToList();
+                IList<DataPoint> sortedSetPressure = this.areaSeriesSetPressure.Points.OrderBy(point => point.X).ToList();
+                IList<DataPoint> sortedSetPressure2 = this.areaSeriesSetPressure.Points2.OrderBy(point2 => point2.X).ToList();
 
-                this.areaSeriesSetPressure.Points = sortedSetPressure;
-                this.areaSeriesSetPressure.Points2 = sortedSetPressure2;
+                this.areaSeriesSetPressure.Points.Clear();
+                this.areaSeriesSetPressure.Points.AddRange(sortedSetPressure);
+                this.areaSeriesSetPressure.Points2.Clear();
+                this.areaSeriesSetPressure.Points2.AddRange(sortedSetPressure2);
             }
         }
 
-        private void OnMouseDown(object sender, OxyMouseEventArgs eventArgs)
+        private void OnMouseDown(object sender, OxyMouseDownEventArgs eventArgs)
         {
             // Widgets are called from the most recently added back to the first, so a tool widget
             // gets the event before the scroll and zoom wheel widgets added in the constructor.
@@ -1346,7 +1351,7 @@ namespace ThopEasyPlus.GraphView
         }
 
         [ExcludeFromCodeCoverage]
-        private void OnLineAnnotationOnMouseDown(object sender, OxyMouseEventArgs oxyMouseEventArgs)
+        private void OnLineAnnotationOnMouseDown(object sender, OxyMouseDownEventArgs oxyMouseEventArgs)
         {
             if (oxyMouseEventArgs.ChangedButton != OxyMouseButton.Left)
             {
@@ -1370,7 +1375,7 @@ namespace ThopEasyPlus.GraphView
             // InverseTransform turns the mouse pixel position into axis data, so X becomes a
             // date-axis value that follows the cursor.
             this.lineAnnotation.X = this.lineAnnotation.InverseTransform(oxyMouseEventArgs.Position).X;
-            this.plotModel.RefreshPlot(false);
+            this.plotModel.InvalidatePlot(false);
 
             IEventData newSelectedEvent = this.GetClosesEventToTrackingLine();
             this.selectionHandler.SetSelectedObject(this, newSelectedEvent);
@@ -1601,7 +1606,7 @@ namespace ThopEasyPlus.GraphView
             this.pressureSliderSettings.MaxRangeLimit = pressureSliderKpa;
             this.PressureSliderMaxValue = pressureSliderKpa;
             this.PressureSliderThumbValue = pressureSliderKpa;
-            this.absoluteMeasuredPressureAxisMaximum = pressureSliderKpa;
+            this.absoluteMeasuredPressureAxisMaximum = 10.0;
 
             double minPressureSliderKpa = this.kiloPascalToPressureUnitConverter.Convert(1.0, this.pressureUnit);
             this.PressureSliderMinValue = minPressureSliderKpa;
@@ -1692,7 +1697,7 @@ namespace ThopEasyPlus.GraphView
             // be cached.
             if (!this.originalMeasuredPressurePoints.Any())
             {
-                this.originalMeasuredPressurePoints = new List<IDataPoint>();
+                this.originalMeasuredPressurePoints = new List<DataPoint>();
                 foreach (var point in this.lineSeriesMeasuredPressure.Points)
                 {
                     // A new DataPoint is built for each point so the cache keeps its own copy of
@@ -1701,8 +1706,8 @@ namespace ThopEasyPlus.GraphView
                 }
             }
 
-            IList<IDataPoint> newPoints = new List<IDataPoint>();
-            foreach (IDataPoint point in this.originalMeasuredPressurePoints)
+            IList<DataPoint> newPoints = new List<DataPoint>();
+            foreach (DataPoint point in this.originalMeasuredPressurePoints)
             {
                 double newX = point.X;
                 double newY = this.kiloPascalToPressureUnitConverter.Convert(point.Y, this.pressureUnit);
@@ -1711,21 +1716,21 @@ namespace ThopEasyPlus.GraphView
             }
 
             this.lineSeriesMeasuredPressure.Points.Clear();
-            // The series gets a new list rather than being edited in place, so the cached kPa list
-            // is never changed by a conversion.
-            this.lineSeriesMeasuredPressure.Points = newPoints;
+            // The converted copies are added to the series, so the cached kPa list is never changed
+            // by a conversion.
+            this.lineSeriesMeasuredPressure.Points.AddRange(newPoints);
 
             if (!this.originalPresetPressurePoints.Any())
             {
-                this.originalPresetPressurePoints = new List<IDataPoint>();
+                this.originalPresetPressurePoints = new List<DataPoint>();
                 foreach (var point in this.areaSeriesSetPressure.Points)
                 {
                     this.originalPresetPressurePoints.Add(new DataPoint(point.X, point.Y));
                 }
             }
 
-            IList<IDataPoint> newPoints2 = new List<IDataPoint>();
-            foreach (IDataPoint point in this.originalPresetPressurePoints)
+            IList<DataPoint> newPoints2 = new List<DataPoint>();
+            foreach (DataPoint point in this.originalPresetPressurePoints)
             {
                 double newX = point.X;
                 double newY = this.kiloPascalToPressureUnitConverter.Convert(point.Y, this.pressureUnit);
@@ -1734,9 +1739,9 @@ namespace ThopEasyPlus.GraphView
             }
 
             this.areaSeriesSetPressure.Points.Clear();
-            this.areaSeriesSetPressure.Points = newPoints2;
+            this.areaSeriesSetPressure.Points.AddRange(newPoints2);
 
-            this.plotModel.RefreshPlot(true);
+            this.plotModel.InvalidatePlot(true);
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace ThopEasyPlus.GraphView
     {
         void OnKeyDown(KeyEventArgs eventArgs);
         void OnKeyUp(KeyEventArgs eventArgs);
-        void OnMouseDown(object sender, OxyMouseEventArgs eventArgs);
+        void OnMouseDown(object sender, OxyMouseDownEventArgs eventArgs);
         void OnMouseMove(object sender, OxyMouseEventArgs eventArgs);
         void OnMouseUp(object sender, OxyMouseEventArgs eventArgs);
         void OnMouseWheel(object sender, MouseWheelEventArgs eventArgs);

@@ -69,7 +69,7 @@ namespace ThopEasyPlus.GraphView
 		/// </summary>
 		/// <param name="sender">The sender.</param>
 		/// <param name="eventArgs">The <see cref="OxyPlot.OxyMouseEventArgs"/> instance containing the event data.</param>
-		public void OnMouseDown(object sender, OxyMouseEventArgs eventArgs)
+		public void OnMouseDown(object sender, OxyMouseDownEventArgs eventArgs)
 		{
 			if (eventArgs.ChangedButton == OxyMouseButton.Left)
 			{
@@ -102,7 +102,7 @@ namespace ThopEasyPlus.GraphView
 				// These locals are not used by the pan below.
 				var actualScreenPoint = this.startPoint;
 				var currentScreenPoint = eventArgs.Position;
-				currentScreenPoint.Y = actualScreenPoint.Y;
+				currentScreenPoint = new ScreenPoint(currentScreenPoint.X, actualScreenPoint.Y);
 
 				// Pans by the difference between the last and current point; the value axes keep
 				// their range.
@@ -127,7 +127,7 @@ namespace ThopEasyPlus.GraphView
 		/// <param name="eventArgs">The <see cref="OxyPlot.OxyMouseEventArgs"/> instance containing the event data.</param>
 		public void OnMouseUp(object sender, OxyMouseEventArgs eventArgs)
 		{
-			if (eventArgs.ChangedButton == OxyMouseButton.Left)
+			if (this.isLeftMouseButtonDown)
 			{
 				this.isLeftMouseButtonDown = false;
 				// Clears the override so that normal cursors return.

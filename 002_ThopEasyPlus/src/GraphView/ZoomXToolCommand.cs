@@ -71,7 +71,7 @@ namespace ThopEasyPlus.GraphView
             }
         }
 
-        public void OnMouseDown(object sender, OxyMouseEventArgs eventArgs)
+        public void OnMouseDown(object sender, OxyMouseDownEventArgs eventArgs)
         {
         }
 

@@ -37,7 +37,7 @@ namespace ThopEasyPlus.GraphView
             isLeftMouseButtonDown = false;
         }
 
-        public void OnMouseDown(object sender, OxyMouseEventArgs eventArgs)
+        public void OnMouseDown(object sender, OxyMouseDownEventArgs eventArgs)
         {
             Plot plot = sender as Plot;
             if (plot != null)

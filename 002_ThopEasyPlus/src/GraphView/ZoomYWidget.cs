@@ -47,7 +47,7 @@ namespace ThopEasyPlus.GraphView
         {
         }
 
-        public void OnMouseDown(object sender, OxyMouseEventArgs eventArgs)
+        public void OnMouseDown(object sender, OxyMouseDownEventArgs eventArgs)
         {
             var currentPlot = sender as Plot;
             if ((currentPlot != null) && (eventArgs.ChangedButton == OxyMouseButton.Left))
