@@ -4,7 +4,7 @@ using Meltenex.Infrastructure.DataContext;
 using Meltenex.Infrastructure.Selection;
 using Meltenex.Infrastructure.UserNotification;
 using CommonServiceLocator;
-using ThopEasyPlus.Controls;
+using ObleRen.Controls;
 using ThopEasyPlus.DataModel;
 using ThopEasyPlus.TherapyLogAndPmpFileHandling;
 
