@@ -1,4 +1,3 @@
-using System;
 using CommonServiceLocator;
 using Meltenex.Infrastructure.Commanding;
 using Meltenex.Infrastructure.UserNotification;
@@ -17,21 +16,21 @@ namespace ThopEasyPlus.Tests.Startup
     public class ContainerTests
     {
         /// <summary>
-        /// Builds the container as App.OnStartup does: the locator first, then the registrations.
+        /// The container and locator as App.OnStartup builds them; not made ServiceLocator.Current,
+        /// which other tests set.
         /// </summary>
-        private static void StartContainer()
+        private static IServiceLocator StartContainer()
         {
             var container = new UnityContainer();
-            var unityServiceLocator = new UnityServiceLocator(container);
-            ServiceLocator.SetLocatorProvider(() => unityServiceLocator);
             container.AddExtension(new ThopEasyContainerExtension());
+            return new UnityServiceLocator(container);
         }
 
         [Fact]
         public void TheCommandsOfTheMainWindowResolve_SharingOneCommandHandler()
         {
-            StartContainer();
-            var commandHandler = ServiceLocator.Current.GetInstance<ICommandHandler>();
+            var locator = StartContainer();
+            var commandHandler = locator.GetInstance<ICommandHandler>();
 
             // Those whose constructors name no WPF type, which Mono cannot load.
             var commandTypes = new[]
@@ -44,7 +43,7 @@ namespace ThopEasyPlus.Tests.Startup
             };
             foreach (var commandType in commandTypes)
             {
-                dynamic command = ServiceLocator.Current.GetInstance(commandType);
+                dynamic command = locator.GetInstance(commandType);
                 Assert.Same(commandHandler, (ICommandHandler)command.CommandHandler);
             }
         }
@@ -52,11 +51,11 @@ namespace ThopEasyPlus.Tests.Startup
         [Fact]
         public void ADialogAskedForThroughTheLocatorReachesTheHandlerTheMainWindowRegisters()
         {
-            StartContainer();
-            ServiceLocator.Current.GetInstance<IShowFileDialogRegistrar>().PerformShowFileDialog += notification => true;
+            var locator = StartContainer();
+            locator.GetInstance<IShowFileDialogRegistrar>().PerformShowFileDialog += notification => true;
 
-            Assert.True(ServiceLocator.Current.GetInstance<IShowFileDialog>().ShowFileDialog(new NotificationFileDialog()));
-            Assert.Same(ServiceLocator.Current.GetInstance<IShowDialogRegistrar>(), ServiceLocator.Current.GetInstance<IShowDialog>());
+            Assert.True(locator.GetInstance<IShowFileDialog>().ShowFileDialog(new NotificationFileDialog()));
+            Assert.Same(locator.GetInstance<IShowDialogRegistrar>(), locator.GetInstance<IShowDialog>());
         }
     }
 }
