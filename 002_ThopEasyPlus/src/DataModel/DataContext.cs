@@ -223,6 +223,11 @@ namespace ThopEasyPlus.DataModel
                 filePath = commandData.FilePath;
                 fileType = commandData.FileType;
                 success = SaveData();
+                if (success)
+                {
+                    // As after Save, the saved document no longer counts as changed.
+                    dataModel.AcceptChanges();
+                }
             }
             return success;
         }
