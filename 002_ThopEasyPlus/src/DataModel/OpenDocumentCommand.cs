@@ -40,8 +40,9 @@ namespace ThopEasyPlus.DataModel
                 {
                     FileDialogType = FileDialogType.OpenFileDialog,
                     FilePath = string.IsNullOrEmpty(filePath) ? CommandData.FilePath : filePath,
-                    Filter = string.Format("{0}|{1}|{2}", DataContextRes.FileDialogFilterThopEasyPlusFiles,
-                                           DataContextRes.FileDialogFilterThopEasyFiles, DataContextRes.FileDialogFilterLogFiles)
+                    Filter = string.Format("{0}|{1}|{2}|{3}", DataContextRes.FileDialogFilterThopEasyPlusFiles,
+                                           DataContextRes.FileDialogFilterThopEasyFiles, DataContextRes.FileDialogFilterLogFiles,
+                                           "ThopEasy Pump files (*.pmp)|*.pmp")
                 };
                 if (showFileDialog.ShowFileDialog(notificationFileDialog) != true)
                 {
