@@ -8,7 +8,7 @@ namespace ThopEasyPlus.DataModel
     /// <summary>
     /// Opens a .thpx, .thp, .log or .pmp file. A parameter naming an existing file, as an entry of
     /// the recently used files passes, opens without the dialog; otherwise the open file dialog
-    /// starts in the folder or file that the parameter or CommandData.FilePath gives.
+    /// starts in the folder or file that CommandData.FilePath gives, else in the parameter's.
     /// </summary>
     public class OpenDocumentCommand : CommandBase<OpenDocumentCommandData>, IOpenDocumentCommand
     {
@@ -39,7 +39,7 @@ namespace ThopEasyPlus.DataModel
                 var notificationFileDialog = new NotificationFileDialog
                 {
                     FileDialogType = FileDialogType.OpenFileDialog,
-                    FilePath = string.IsNullOrEmpty(filePath) ? CommandData.FilePath : filePath,
+                    FilePath = string.IsNullOrEmpty(CommandData.FilePath) ? filePath : CommandData.FilePath,
                     Filter = string.Format("{0}|{1}|{2}|{3}", DataContextRes.FileDialogFilterThopEasyPlusFiles,
                                            DataContextRes.FileDialogFilterThopEasyFiles, DataContextRes.FileDialogFilterLogFiles,
                                            "ThopEasy Pump files (*.pmp)|*.pmp")
