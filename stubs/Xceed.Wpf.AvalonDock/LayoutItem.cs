@@ -5,6 +5,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Windows.Media;
 
 namespace Xceed.Wpf.AvalonDock
 {
@@ -33,6 +34,18 @@ namespace Xceed.Wpf.AvalonDock
             var content = new ContentPresenter { ContentTemplateSelector = templateSelector };
             content.SetBinding(ContentPresenter.ContentProperty, new Binding());
             this.Children.Add(content);
+
+            // A click activates the pane as a docking host does: the keyboard focus moves into its
+            // view, so the view's key handlers (the event view's arrow keys) hear the keyboard.
+            this.PreviewMouseLeftButtonDown += (s, e) =>
+            {
+                var view = VisualTreeHelper.GetChildrenCount(content) > 0 ? VisualTreeHelper.GetChild(content, 0) as UIElement : null;
+                if (view != null && !view.IsKeyboardFocusWithin)
+                {
+                    view.Focusable = true;
+                    view.Focus();
+                }
+            };
         }
 
         public string Title
