@@ -16,6 +16,7 @@ using Xunit;
 
 namespace ThopEasyPlus.Tests.Export
 {
+    [Collection(ApplicationStateCollection.Name)]
     public class ExportDataTests
     {
         private static readonly DateTime Measured = new DateTime(2015, 7, 3, 10, 0, 0);

@@ -1,26 +1,16 @@
 using System;
-using System.IO;
 using System.Linq;
 using ThopEasyPlus.MainWindow;
 using Xunit;
 
 namespace ThopEasyPlus.Tests.MainWindow
 {
+    [Collection(ApplicationStateCollection.Name)]
     public class RecentlyUsedFilesTests
     {
-        public RecentlyUsedFilesTests()
-        {
-            // Mono takes LocalApplicationData from XDG_DATA_HOME.
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "ThopEasyPlus.Tests"));
-        }
-
         [Fact]
         public void InsertedFilesMoveToTheTopStayWithinTheCapAndAreSaved()
         {
-            if (File.Exists(ApplicationPaths.RecentlyUsedFiles))
-            {
-                File.Delete(ApplicationPaths.RecentlyUsedFiles);
-            }
             var date = new DateTime(2015, 7, 3, 9, 5, 7);
             var files = new RecentlyUsedFilesObservableCollection();
             Assert.Empty(files);

@@ -1,21 +1,13 @@
 using System;
-using System.Configuration;
 using System.IO;
 using Meltenex.Infrastructure.FileMonitor;
 using Xunit;
 
 namespace ThopEasyPlus.Tests.Settings
 {
-    // Tests that save Properties.Settings.Default share one user.config and must not run at once.
-    [Collection("UserSettings")]
+    [Collection(ApplicationStateCollection.Name)]
     public class CustomSettingsProviderTests
     {
-        public CustomSettingsProviderTests()
-        {
-            // Mono takes LocalApplicationData from XDG_DATA_HOME.
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "ThopEasyPlus.Tests"));
-        }
-
         [Fact]
         public void SettingsSavedThroughSettingsDefaultAreReadByAFreshProvider()
         {

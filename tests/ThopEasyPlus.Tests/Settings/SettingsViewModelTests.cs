@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ThopEasyPlus.Tests.Settings
 {
-    [Collection("UserSettings")]
+    [Collection(ApplicationStateCollection.Name)]
     public class SettingsViewModelTests
     {
         private class PressureUnitListener : ICommandPerformRegistrar<ChangePressureUnitCommandData>
@@ -23,10 +23,7 @@ namespace ThopEasyPlus.Tests.Settings
         [Fact]
         public void OnDialogOk_StoresTheSettingsAndSendsThePressureUnitOn()
         {
-            // Mono takes LocalApplicationData from XDG_DATA_HOME.
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "ThopEasyPlus.Tests"));
             var settings = Properties.Settings.Default;
-            settings.TherapyLogDirectory = Path.GetTempPath();
             var commandHandler = new CommandHandler();
             var listener = new PressureUnitListener();
             commandHandler.AddRegistrar(listener);

@@ -13,6 +13,7 @@ using Xunit;
 
 namespace ThopEasyPlus.Tests.Startup
 {
+    [Collection(ApplicationStateCollection.Name)]
     public class ContainerTests
     {
         /// <summary>

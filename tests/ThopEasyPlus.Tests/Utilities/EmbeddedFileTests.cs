@@ -8,14 +8,9 @@ using Xunit;
 
 namespace ThopEasyPlus.Tests.Utilities
 {
+    [Collection(ApplicationStateCollection.Name)]
     public class EmbeddedFileTests
     {
-        public EmbeddedFileTests()
-        {
-            // Mono takes LocalApplicationData from XDG_DATA_HOME.
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "ThopEasyPlus.Tests"));
-        }
-
         [Theory]
         [InlineData("ThopEasy.Log4NetConfig.xml", "log4net")]
         [InlineData("ThopEasy.Default.Layout.xml", "Layout")]
