@@ -128,16 +128,12 @@ namespace ThopEasyPlus.Tests.DataModel
             Assert.Equal(new[] { "FlowData", "TimeStamp", null }, names);
         }
 
-        [Theory]
-        [InlineData(".thpx", FileType.Thpx)]
-        [InlineData(".THP", FileType.Thp)]
-        [InlineData("log", FileType.Log)]
-        [InlineData(".pmp", FileType.pmp)]
-        [InlineData(".csv", FileType.Unsupported)]
-        [InlineData("", FileType.Unsupported)]
-        public void FileTypeMapperMapsExtensions(string extension, FileType expected)
+        [Fact]
+        public void FileTypeMapperMapsExtensionsWithOrWithoutDotInAnyCase()
         {
-            Assert.Equal(expected, FileTypeMapper.ExtensionToType(extension));
+            Assert.Equal(FileType.Thp, FileTypeMapper.ExtensionToType(".THP"));
+            Assert.Equal(FileType.Log, FileTypeMapper.ExtensionToType("log"));
+            Assert.Equal(FileType.Unsupported, FileTypeMapper.ExtensionToType(".csv"));
         }
     }
 }

@@ -105,7 +105,7 @@ namespace ThopEasyPlus.Tests.Infrastructure
         }
 
         [Fact]
-        public void Execute_FailingPrePerformRegistrar_FailsTheLaterStages()
+        public void Execute_AFailingPrePerformOrPerformRegistrar_FailsTheLaterStages()
         {
             var stages = new List<string>();
             var handler = new CommandHandler();
@@ -119,17 +119,9 @@ namespace ThopEasyPlus.Tests.Infrastructure
             Assert.False(command.PostPerformSawPerform);
             Assert.False(registrar.PostPerformSaw);
             Assert.False(command.CommandData.ExecuteSuccess);
-        }
 
-        [Fact]
-        public void Execute_FailingPerformRegistrar_FailsPostPerform()
-        {
-            var stages = new List<string>();
-            var handler = new CommandHandler();
-            var registrar = new Registrar(stages) { PerformResult = false };
-            handler.AddRegistrar(registrar);
-            var command = new TestCommand(handler, stages);
-
+            registrar.PrePerformResult = true;
+            registrar.PerformResult = false;
             command.Execute(null);
 
             Assert.True(command.PerformSawPrePerform);

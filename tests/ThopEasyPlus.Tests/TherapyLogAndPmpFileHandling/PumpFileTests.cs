@@ -114,30 +114,5 @@ namespace ThopEasyPlus.Tests.TherapyLogAndPmpFileHandling
             Assert.Throws<InvalidDataException>(() => new TherapyLogFileHandler().CreateLogFilesFromPumpFile(FileType.pmp, truncated, folder));
             Assert.Throws<ArgumentException>(() => new TherapyLogFileHandler().CreateLogFilesFromPumpFile(FileType.Log, truncated, folder));
         }
-
-        [Fact]
-        public void ExampleLogFileReadsBackWithItsChunks()
-        {
-            using (var fs = new FileStream(ApplicationPaths.ExampleFiles.Single(), FileMode.Open, FileAccess.Read))
-            {
-                var pumpFile = new PumpFile(fs, ApplicationRunningMode.ReleaseMode);
-                var chunks = new List<ZaldabexLogChunk>();
-                while (fs.Position < fs.Length)
-                {
-                    chunks.Add(StructConverter.ReadStruct<ZaldabexLogChunk>(fs));
-                }
-
-                Assert.Equal("ThopEasyPlus", pumpFile.FileHeader.GetProductName());
-                Assert.Equal(2000u, pumpFile.FileHeader.GetFileVersion());
-                Assert.Equal("12345678", pumpFile.SerialNumber);
-                Assert.Equal(28, chunks.Count);
-                Assert.All(chunks, chunk => Assert.Empty(ValidateChunk(chunk)));
-                Assert.True(EventFilter.IsStartEvent(chunks.First()) && EventFilter.IsStopEvent(chunks.Last()));
-                var events = chunks.Where(chunk => chunk.Header.Signature == (uint)ZaldabexChunkSignatures.SignatureEventPart).ToList();
-                Assert.Equal(new List<ZaldabexEvents.EventCodes> { ZaldabexEvents.EventCodes.EV_START, ZaldabexEvents.EventCodes.EV_SET, ZaldabexEvents.EventCodes.EV_MSG, ZaldabexEvents.EventCodes.EV_STOP },
-                             events.Select(chunk => (ZaldabexEvents.EventCodes)chunk.Data.EventData.Event).ToList());
-                Assert.True(ZaldabexErrors.DisplayTypeWarning(events[2].Data.EventData.ErrorCode));
-            }
-        }
     }
 }

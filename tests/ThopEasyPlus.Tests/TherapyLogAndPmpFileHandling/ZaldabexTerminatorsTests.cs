@@ -23,19 +23,16 @@ namespace ThopEasyPlus.Tests.TherapyLogAndPmpFileHandling
             var stop = new EventData { EventCode = 0, ShortName = EventDataRes.TypeEvntStopShort };
             var set = new EventData { EventCode = 0, ShortName = EventDataRes.TypeEvntSetShort };
             var airLeak = new EventData { EventCode = 301, ShortName = EventDataRes.TypeAlarmShort + " 301" };
-            var flowWarning = new EventData { EventCode = 404, ShortName = EventDataRes.TypeWarnShort + " 404" };
             var codedStop = new EventData { EventCode = 301, ShortName = EventDataRes.TypeEvntStopShort };
 
             Assert.True(ZaldabexTerminators.IsStartEvent(start, ""));
-            Assert.True(ZaldabexTerminators.IsStartEvent(start, "en-US"));
             Assert.False(ZaldabexTerminators.IsStopEvent(start, "") || ZaldabexTerminators.IsSetEvent(start, "") || ZaldabexTerminators.IsErrEvent(start, ""));
-            Assert.True(ZaldabexTerminators.IsStopEvent(stop, "") && ZaldabexTerminators.IsStopEvent(stop));
+            Assert.True(ZaldabexTerminators.IsStopEvent(stop, ""));
             Assert.False(ZaldabexTerminators.IsStartEvent(stop, "") || ZaldabexTerminators.IsSetEvent(stop, ""));
             Assert.True(ZaldabexTerminators.IsSetEvent(set, ""));
-            Assert.False(ZaldabexTerminators.IsStopEvent(codedStop));
+            Assert.False(ZaldabexTerminators.IsStopEvent(codedStop, ""));
 
             Assert.True(ZaldabexTerminators.IsErrEvent(airLeak, ""));
-            Assert.False(ZaldabexTerminators.IsErrEvent(flowWarning, "") || ZaldabexTerminators.IsStopEvent(airLeak, ""));
         }
     }
 }

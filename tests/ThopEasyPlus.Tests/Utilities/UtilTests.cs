@@ -9,22 +9,15 @@ using Xunit;
 namespace ThopEasyPlus.Tests.Utilities
 {
     [Collection(ApplicationStateCollection.Name)]
-    public class EmbeddedFileTests
+    public class UtilTests
     {
-        [Theory]
-        [InlineData("ThopEasy.Log4NetConfig.xml", "log4net")]
-        [InlineData("ThopEasy.Default.Layout.xml", "Layout")]
-        public void EmbeddedFileIsFound(string fileName, string rootElement)
-        {
-            using (Stream stream = Util.GetEmbeddedFile(typeof(Util).Assembly, fileName))
-            {
-                Assert.Equal(rootElement, XDocument.Load(stream).Root.Name.LocalName);
-            }
-        }
-
         [Fact]
-        public void MissingEmbeddedFileThrows()
+        public void TheDefaultLayoutIsEmbedded_AMissingFileThrows()
         {
+            using (Stream stream = Util.GetEmbeddedFile(typeof(Util).Assembly, "ThopEasy.Default.Layout.xml"))
+            {
+                Assert.Equal("Layout", XDocument.Load(stream).Root.Name.LocalName);
+            }
             Assert.Throws<Exception>(() => Util.GetEmbeddedFile(typeof(Util).Assembly, "Missing.xml"));
         }
 
@@ -33,7 +26,7 @@ namespace ThopEasyPlus.Tests.Utilities
         {
             new AppLogger().Configure(Util.GetEmbeddedFile(typeof(Util).Assembly, "ThopEasy.Log4NetConfig.xml"));
             string message = Guid.NewGuid().ToString();
-            LogManager.GetLogger(typeof(EmbeddedFileTests)).Info(message);
+            LogManager.GetLogger(typeof(UtilTests)).Info(message);
             LogManager.GetLogger("TraceLogger").Debug(message);
             LogManager.Shutdown();
 
