@@ -7,7 +7,8 @@ namespace ThopEasyPlus.Tests.DataModel
     using DocumentModel = ThopEasyPlus.DataModel.DataModel;
 
     /// <summary>
-    /// The document's tables behind IDataContext; only the tables are there. The program's
+    /// The document's tables behind IDataContext; loading only records the file it is asked for,
+    /// and the unsaved-changes prompt answers UnsavedChangesPromptResult. The program's
     /// DataContext holds a WPF converter, so Mono cannot load it.
     /// </summary>
     internal class DocumentDataContext : DataContextBase, IDataContext
@@ -24,10 +25,19 @@ namespace ThopEasyPlus.Tests.DataModel
         public IFileVersionInformationData FileVersionInformationData => throw new NotSupportedException();
         public bool IsEmpty => throw new NotSupportedException();
         public string InitialFilePath { get; set; }
+        public bool UnsavedChangesPromptResult { get; set; } = true;
+        public string LoadedFilePath { get; private set; }
+        public FileType LoadedFileType { get; private set; }
         public DateTime GetEarliestDate(bool ignoreEvents) => throw new NotSupportedException();
         public DateTime GetLatestDate(bool ignoreEvents) => throw new NotSupportedException();
-        public bool CheckForUnsavedChanges() => throw new NotSupportedException();
+        public bool CheckForUnsavedChanges() => UnsavedChangesPromptResult;
         public void AcceptUnsavedChanges() => throw new NotSupportedException();
-        public bool LoadData(string filePath, FileType fileType) => throw new NotSupportedException();
+
+        public bool LoadData(string filePath, FileType fileType)
+        {
+            LoadedFilePath = filePath;
+            LoadedFileType = fileType;
+            return true;
+        }
     }
 }
