@@ -22,7 +22,7 @@ namespace ThopEasyPlus.Tests.Infrastructure
         }
 
         [Fact]
-        public void DeletingAndDeletedReachTheirOwnRegistrarMethods()
+        public void DeletingAndDeletedReachTheirOwnRegistrarMethodsUntilRemoved()
         {
             var dataContext = new DataContextBase();
             var registrar = new DeleteRegistrar();
@@ -31,6 +31,8 @@ namespace ThopEasyPlus.Tests.Infrastructure
             dataContext.NotifyDataDeleting("a");
             dataContext.NotifyDataDeleted("a");
             dataContext.NotifyDataDeleting(1);
+            dataContext.RemoveRegistrar(registrar);
+            dataContext.NotifyDataDeleted("b");
 
             Assert.Equal(new[] { "Deleting a", "Deleted a" }, registrar.Calls);
         }

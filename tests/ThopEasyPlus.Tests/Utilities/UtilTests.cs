@@ -33,5 +33,11 @@ namespace ThopEasyPlus.Tests.Utilities
             Assert.Contains(message, File.ReadAllText(Path.Combine(ApplicationPaths.AppLogFilesDirectory, "ThopEasyPlus.log")));
             Assert.Contains(message, File.ReadAllText(Path.Combine(ApplicationPaths.AppLogFilesDirectory, "Trace.log")));
         }
+
+        [Fact]
+        public void PumpTimesCountSecondsFromTheYear2000()
+        {
+            Assert.Equal(new DateTime(2000, 1, 2, 0, 0, 1), 86401u.EpochToDateTime());
+        }
     }
 }
