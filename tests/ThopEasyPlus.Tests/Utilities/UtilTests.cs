@@ -8,28 +8,16 @@ using Xunit;
 
 namespace ThopEasyPlus.Tests.Utilities
 {
-    public class EmbeddedFileTests
+    [Collection(ApplicationStateCollection.Name)]
+    public class UtilTests
     {
-        public EmbeddedFileTests()
-        {
-            // Mono takes LocalApplicationData from XDG_DATA_HOME.
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "ThopEasyPlus.Tests"));
-        }
-
-        [Theory]
-        [InlineData("ThopEasy.Log4NetConfig.xml", "log4net")]
-        [InlineData("ThopEasy.Default.Layout.xml", "Layout")]
-        public void EmbeddedFileIsFound(string fileName, string rootElement)
-        {
-            using (Stream stream = Util.GetEmbeddedFile(typeof(Util).Assembly, fileName))
-            {
-                Assert.Equal(rootElement, XDocument.Load(stream).Root.Name.LocalName);
-            }
-        }
-
         [Fact]
-        public void MissingEmbeddedFileThrows()
+        public void TheDefaultLayoutIsEmbedded_AMissingFileThrows()
         {
+            using (Stream stream = Util.GetEmbeddedFile(typeof(Util).Assembly, "ThopEasy.Default.Layout.xml"))
+            {
+                Assert.Equal("Layout", XDocument.Load(stream).Root.Name.LocalName);
+            }
             Assert.Throws<Exception>(() => Util.GetEmbeddedFile(typeof(Util).Assembly, "Missing.xml"));
         }
 
@@ -38,12 +26,18 @@ namespace ThopEasyPlus.Tests.Utilities
         {
             new AppLogger().Configure(Util.GetEmbeddedFile(typeof(Util).Assembly, "ThopEasy.Log4NetConfig.xml"));
             string message = Guid.NewGuid().ToString();
-            LogManager.GetLogger(typeof(EmbeddedFileTests)).Info(message);
+            LogManager.GetLogger(typeof(UtilTests)).Info(message);
             LogManager.GetLogger("TraceLogger").Debug(message);
             LogManager.Shutdown();
 
             Assert.Contains(message, File.ReadAllText(Path.Combine(ApplicationPaths.AppLogFilesDirectory, "ThopEasyPlus.log")));
             Assert.Contains(message, File.ReadAllText(Path.Combine(ApplicationPaths.AppLogFilesDirectory, "Trace.log")));
+        }
+
+        [Fact]
+        public void PumpTimesCountSecondsFromTheYear2000()
+        {
+            Assert.Equal(new DateTime(2000, 1, 2, 0, 0, 1), 86401u.EpochToDateTime());
         }
     }
 }
