@@ -114,5 +114,24 @@ namespace ThopEasyPlus.Tests.TherapyLogAndPmpFileHandling
             Assert.Throws<InvalidDataException>(() => new TherapyLogFileHandler().CreateLogFilesFromPumpFile(FileType.pmp, truncated, folder));
             Assert.Throws<ArgumentException>(() => new TherapyLogFileHandler().CreateLogFilesFromPumpFile(FileType.Log, truncated, folder));
         }
+
+        [Fact]
+        public void ExampleLogFileReadsBackWithItsChunks()
+        {
+            using (var fs = new FileStream(ApplicationPaths.ExampleFiles.Single(), FileMode.Open, FileAccess.Read))
+            {
+                var pumpFile = new PumpFile(fs, ApplicationRunningMode.ReleaseMode);
+                var chunks = new List<ZaldabexLogChunk>();
+                while (fs.Position < fs.Length)
+                {
+                    chunks.Add(StructConverter.ReadStruct<ZaldabexLogChunk>(fs));
+                }
+
+                Assert.Equal("12345678", pumpFile.SerialNumber);
+                Assert.Equal(28, chunks.Count);
+                Assert.All(chunks, chunk => Assert.Empty(ValidateChunk(chunk)));
+                Assert.True(EventFilter.IsStartEvent(chunks.First()) && EventFilter.IsStopEvent(chunks.Last()));
+            }
+        }
     }
 }
