@@ -131,7 +131,9 @@ namespace ThopEasyPlus.Tests.DataModel
         [Fact]
         public void FileTypeMapperMapsExtensionsWithOrWithoutDotInAnyCase()
         {
+            Assert.Equal(FileType.Thpx, FileTypeMapper.ExtensionToType(".thpx"));
             Assert.Equal(FileType.Thp, FileTypeMapper.ExtensionToType(".THP"));
+            Assert.Equal(FileType.pmp, FileTypeMapper.ExtensionToType(".pmp"));
             Assert.Equal(FileType.Log, FileTypeMapper.ExtensionToType("log"));
             Assert.Equal(FileType.Unsupported, FileTypeMapper.ExtensionToType(".csv"));
         }
