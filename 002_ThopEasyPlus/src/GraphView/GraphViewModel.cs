@@ -1538,6 +1538,7 @@ namespace ThopEasyPlus.GraphView
             // The slider minimum is 100, or the whole maximum when that is smaller, so the minimum
             // never exceeds the maximum.
             this.flowSliderSettings.MinRangeLimit = this.absoluteFlowAxisMaximum < 100.0 ? this.absoluteFlowAxisMaximum : 100.0;
+            this.RaisePropertyChanged(() => this.FlowSliderMinValue);
 
             this.FlowSliderMaxValue = this.absoluteFlowAxisMaximum;
             this.FlowSliderThumbValue = this.absoluteFlowAxisMaximum;
@@ -1550,6 +1551,7 @@ namespace ThopEasyPlus.GraphView
 
             this.fluidSliderSettings.MaxRangeLimit = this.absoluteFluidAxisMaximum;
             this.fluidSliderSettings.MinRangeLimit = this.absoluteFluidAxisMaximum < 100.0 ? this.absoluteFluidAxisMaximum : 100.0;
+            this.RaisePropertyChanged(() => this.FluidSliderMinValue);
 
             this.FluidSliderMaxValue = this.absoluteFluidAxisMaximum;
             this.FluidSliderThumbValue = this.absoluteFluidAxisMaximum;
