@@ -63,6 +63,10 @@ namespace ThopEasyPlus.Communication
 
         private void Work()
         {
+            if (new ComLibInitialize().Invoke() != 0)
+            {
+                Log.Error("Failed to initialize ComLib");
+            }
             // The command ends on the first WM_NO_PUMP_FOUND, so the next pump name is tried only
             // when the info thread cannot be started for the one before.
             if (!this.StartInfoThread(ReadInfoDataState.StartReadThopazPumpInfo, Constants.ThopazPumpName) &&
