@@ -23,13 +23,15 @@ namespace ThopEasyPlus.DataModel
         }
 
         /// <summary>
-        /// Cancel at the unsaved-changes prompt or in the dialog stops the command.
+        /// Cancel at the unsaved-changes prompt or in the dialog stops the command and clears
+        /// CommandData.FilePath, so no path reaches the recently used files.
         /// </summary>
         public override bool PrePerform(object parameter)
         {
             Log.Info("OpenDocumentCommand triggered.");
             if (!dataContext.CheckForUnsavedChanges())
             {
+                CommandData.FilePath = null;
                 return false;
             }
 
@@ -42,10 +44,11 @@ namespace ThopEasyPlus.DataModel
                     FilePath = string.IsNullOrEmpty(CommandData.FilePath) ? filePath : CommandData.FilePath,
                     Filter = string.Format("{0}|{1}|{2}|{3}", DataContextRes.FileDialogFilterThopEasyPlusFiles,
                                            DataContextRes.FileDialogFilterThopEasyFiles, DataContextRes.FileDialogFilterLogFiles,
-                                           "ThopEasy Pump files (*.pmp)|*.pmp")
+                                           DataContextRes.FileDialogFilterPumpFiles)
                 };
                 if (showFileDialog.ShowFileDialog(notificationFileDialog) != true)
                 {
+                    CommandData.FilePath = null;
                     return false;
                 }
                 filePath = notificationFileDialog.FilePath;

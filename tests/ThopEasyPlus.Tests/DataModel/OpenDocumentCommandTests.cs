@@ -16,10 +16,12 @@ namespace ThopEasyPlus.Tests.DataModel
             // The file dialog as MainWindowViewModel answers it: the chosen file, or cancel.
             var fileDialog = new ShowFileDialogHelper();
             string startFolder = null;
+            string filter = null;
             string chosenFile = null;
             fileDialog.PerformShowFileDialog += notification =>
             {
                 startFolder = notification.FilePath;
+                filter = notification.Filter;
                 notification.FilePath = chosenFile;
                 return chosenFile != null;
             };
@@ -37,18 +39,24 @@ namespace ThopEasyPlus.Tests.DataModel
                 command.CommandData.FilePath = "/data";
                 command.Execute(null);
                 Assert.Equal("/data", startFolder);
+                Assert.EndsWith("|*.pmp", filter);
                 Assert.Equal(chosenFile, dataContext.LoadedFilePath);
                 Assert.Equal(FileType.Thpx, dataContext.LoadedFileType);
                 Assert.True(command.CommandData.ExecuteSuccess);
 
+                // A cancel leaves no path for the recent files.
                 chosenFile = null;
                 command.Execute(null);
                 Assert.False(command.CommandData.ExecuteSuccess);
+                Assert.Equal("/data/Therapy.thpx", startFolder);
+                Assert.Null(command.CommandData.FilePath);
 
                 // Cancel at the unsaved-changes prompt.
                 dataContext.UnsavedChangesPromptResult = false;
+                command.CommandData.FilePath = "/data";
                 command.Execute(recentFile);
                 Assert.False(command.CommandData.ExecuteSuccess);
+                Assert.Null(command.CommandData.FilePath);
                 Assert.Equal("/data/Therapy.thpx", dataContext.LoadedFilePath);
             }
             finally
