@@ -1,9 +1,12 @@
 using CommonServiceLocator;
 using Meltenex.Infrastructure.Commanding;
 using Meltenex.Infrastructure.UserNotification;
+using ThopEasyPlus.Communication;
 using ThopEasyPlus.DataModel;
+using ThopEasyPlus.Development;
 using ThopEasyPlus.Export;
 using ThopEasyPlus.GraphView;
+using ThopEasyPlus.Help;
 using ThopEasyPlus.MainWindow;
 using ThopEasyPlus.Pane;
 using ThopEasyPlus.Settings;
@@ -28,9 +31,10 @@ namespace ThopEasyPlus.Tests.Startup
         }
 
         [Fact]
-        public void TheCommandsOfTheMainWindowResolve_SharingOneCommandHandler()
+        public void TheCommandsOfTheMainWindowAreRegistered_ThoseMonoLoadsResolveSharingOneCommandHandler()
         {
             var locator = StartContainer();
+            var container = locator.GetInstance<IUnityContainer>();
             var commandHandler = locator.GetInstance<ICommandHandler>();
 
             // Those whose constructors name no WPF type, which Mono cannot load.
@@ -46,6 +50,19 @@ namespace ThopEasyPlus.Tests.Startup
             {
                 dynamic command = locator.GetInstance(commandType);
                 Assert.Same(commandHandler, (ICommandHandler)command.CommandHandler);
+            }
+
+            // The rest that MainWindowViewModel's constructor asks the locator for.
+            var registeredOnlyTypes = new[]
+            {
+                typeof(IOpenDocumentCommand), typeof(IReadTherapyLogDataCommand), typeof(IReadInfoDataCommand),
+                typeof(IMainWindowLoadedCommand), typeof(IExportTherapyToCsvCommand), typeof(IExportDataToCsvCommand),
+                typeof(IExportToExcelCommand), typeof(ICreateDemoDataCommand), typeof(IShowVersionCommand),
+                typeof(IShowHelpCommand), typeof(IGenerateSupportInfoCommand),
+            };
+            foreach (var commandType in registeredOnlyTypes)
+            {
+                Assert.True(container.IsRegistered(commandType), commandType.Name);
             }
         }
 
