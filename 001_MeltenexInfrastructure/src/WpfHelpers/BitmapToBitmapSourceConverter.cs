@@ -3,6 +3,7 @@ namespace Meltenex.Infrastructure.WpfHelpers
     using System;
     using System.Drawing;
     using System.Globalization;
+    using System.Runtime.InteropServices;
     using System.Windows;
     using System.Windows.Data;
     using System.Windows.Media.Imaging;
@@ -12,6 +13,9 @@ namespace Meltenex.Infrastructure.WpfHelpers
     /// </summary>
     public sealed class BitmapToBitmapSourceConverter : IValueConverter
     {
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         #region IValueConverter Members
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
@@ -21,9 +25,17 @@ namespace Meltenex.Infrastructure.WpfHelpers
             if (bitmap != null)
             {
                 // A null or non-Bitmap value yields null instead of a source. GetHbitmap makes a
-                // new GDI handle on every call.
-                bitmapSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                    bitmap.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                // new GDI handle on every call; the source holds a copy, so the handle is deleted.
+                IntPtr hBitmap = bitmap.GetHbitmap();
+                try
+                {
+                    bitmapSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
+                        hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                }
+                finally
+                {
+                    DeleteObject(hBitmap);
+                }
             }
 
             return bitmapSource;

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Runtime.InteropServices;
 using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using System.Windows.Interop;
@@ -15,6 +16,9 @@ namespace ThopEasyPlus.WpfHelpers
     /// </summary>
     public class PumpTypeToTherapyIconConverter : IValueConverter
     {
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         public object Convert(object value, Type targetType, object parameter,
               CultureInfo culture)
         {
@@ -35,11 +39,20 @@ namespace ThopEasyPlus.WpfHelpers
             // image.
             if (bmp != null)
             {
-                // Converts the GDI+ bitmap to a WPF BitmapSource through an HBITMAP.
-                source = Imaging.CreateBitmapSourceFromHBitmap(bmp.GetHbitmap(),
-                    IntPtr.Zero,
-                    Int32Rect.Empty,
-                    BitmapSizeOptions.FromEmptyOptions());
+                // Converts the GDI+ bitmap to a WPF BitmapSource through an HBITMAP, which is
+                // deleted once the source holds its copy.
+                IntPtr hBitmap = bmp.GetHbitmap();
+                try
+                {
+                    source = Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
+                        IntPtr.Zero,
+                        Int32Rect.Empty,
+                        BitmapSizeOptions.FromEmptyOptions());
+                }
+                finally
+                {
+                    DeleteObject(hBitmap);
+                }
             }
 
             return source;
