@@ -80,16 +80,9 @@ namespace ThopEasyPlus.Export
             csvWriter.NextRecord();
             foreach(var timeStamp in exportData.Keys.OrderBy(x => x))
             {
+              // A row holds the event and the measurements of its time stamp; a column without a
+              // value at that time is written empty.
               CsvDataRow dataRow = exportData[timeStamp];
-              // Event rows carry no measurements, so their measurement columns are written empty.
-              bool isEventLogEntry = !String.IsNullOrEmpty(dataRow.Event);
-              if(isEventLogEntry)
-              {
-                dataRow.Flow = null;
-                dataRow.Fluid = null;
-                dataRow.Pressure = null;
-                dataRow.PresetPressure = null;
-              }
               csvWriter.WriteRecord(dataRow);
               csvWriter.NextRecord();
             }

@@ -76,21 +76,18 @@ namespace ThopEasyPlus.Export
                     {
                         CsvDataRow dataRow = exportData[timeStamp];
                         worksheet.Cell(row, (int)ExportColumnDefinitions.Date).SetValue(dataRow.Date);
-                        // Event rows carry no measurements, so their measurement cells stay empty,
-                        // as in the CSV export.
+                        // A row holds the event and the measurements of its time stamp, as in the CSV
+                        // export.
                         if (!String.IsNullOrEmpty(dataRow.Event))
                         {
                             worksheet.Cell(row, (int)ExportColumnDefinitions.EventData).SetValue(dataRow.Event);
                         }
-                        else
+                        SetMeasurement(worksheet.Cell(row, (int)ExportColumnDefinitions.PresetPressureData), dataRow.PresetPressure);
+                        SetMeasurement(worksheet.Cell(row, (int)ExportColumnDefinitions.PressureData), dataRow.Pressure);
+                        SetMeasurement(worksheet.Cell(row, (int)ExportColumnDefinitions.FlowData), dataRow.Flow);
+                        if (exportFluidValues)
                         {
-                            SetMeasurement(worksheet.Cell(row, (int)ExportColumnDefinitions.PresetPressureData), dataRow.PresetPressure);
-                            SetMeasurement(worksheet.Cell(row, (int)ExportColumnDefinitions.PressureData), dataRow.Pressure);
-                            SetMeasurement(worksheet.Cell(row, (int)ExportColumnDefinitions.FlowData), dataRow.Flow);
-                            if (exportFluidValues)
-                            {
-                                SetMeasurement(worksheet.Cell(row, (int)ExportColumnDefinitions.FluidData), dataRow.Fluid);
-                            }
+                            SetMeasurement(worksheet.Cell(row, (int)ExportColumnDefinitions.FluidData), dataRow.Fluid);
                         }
                         row++;
                     }

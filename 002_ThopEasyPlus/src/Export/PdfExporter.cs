@@ -85,6 +85,7 @@ namespace ThopEasyPlus.Export
 			xgraph.DrawImage(xImage, x, y, imageWidth * resizingFactor, imageHeight * resizingFactor);
 
 			xgraph.Save();
+			xgraph.Dispose();
 
 			// FileStream is required
 			// doc.Save(outputPath) does not work properly, because one process 'hangs' all the other
@@ -92,6 +93,9 @@ namespace ThopEasyPlus.Export
 			{
 				doc.Save(stream);
 			}
+
+			xImage.Dispose();
+			image.Dispose();
 		}
 
 		/// <summary>

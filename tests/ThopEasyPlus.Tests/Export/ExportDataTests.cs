@@ -64,7 +64,7 @@ namespace ThopEasyPlus.Tests.Export
         }
 
         [Fact]
-        public void DataCsvHasOneSortedRowPerTimeWithEventRowsBlankedAndFluidOnlyWhenExported()
+        public void DataCsvHasOneSortedRowPerTimeWithEventsBesideTheirMeasurementsAndFluidOnlyWhenExported()
         {
             var dataContext = CreateDataContext();
             var container = new UnityContainer();
@@ -89,14 +89,14 @@ namespace ThopEasyPlus.Tests.Export
             Assert.Equal(
                 string.Join(";", ExportRes.DateLabel, ExportRes.PresetPressureLabel, ExportRes.PressureLabel, ExportRes.FlowLabel, ExportRes.FluidLabel, ExportRes.EventLabel) + "\r\n" +
                 string.Join(";", Measured.ToString(culture), 2.ToString(culture), 2.5.ToString(culture), 13.ToString(culture), 300.ToString(culture), "") + "\r\n" +
-                string.Join(";", Evented.ToString(culture), "", "", "", "", "W7:Canister changed") + "\r\n",
+                string.Join(";", Evented.ToString(culture), "", "", 40.ToString(culture), "", "W7:Canister changed") + "\r\n",
                 export());
 
             AddThopazTherapy(dataContext);
             Assert.Equal(
                 string.Join(";", ExportRes.DateLabel, ExportRes.PresetPressureLabel, ExportRes.PressureLabel, ExportRes.FlowLabel, ExportRes.EventLabel) + "\r\n" +
                 string.Join(";", Measured.ToString(culture), 2.ToString(culture), 2.5.ToString(culture), 13.ToString(culture), "") + "\r\n" +
-                string.Join(";", Evented.ToString(culture), "", "", "", "W7:Canister changed") + "\r\n",
+                string.Join(";", Evented.ToString(culture), "", "", 40.ToString(culture), "W7:Canister changed") + "\r\n",
                 export());
             File.Delete(command.CommandData.FilePath);
         }
@@ -134,7 +134,7 @@ namespace ThopEasyPlus.Tests.Export
                 Assert.Equal(new object[] { ExportRes.DateLabel, ExportRes.PresetPressureLabel, ExportRes.PressureLabel, ExportRes.FlowLabel, ExportRes.FluidLabel, ExportRes.EventLabel },
                     Row(worksheet, 1));
                 Assert.Equal(new object[] { Measured, 2.0, 2.5, 13.0, 300.0, "" }, Row(worksheet, 2));
-                Assert.Equal(new object[] { Evented, "", "", "", "", "W7:Canister changed" }, Row(worksheet, 3));
+                Assert.Equal(new object[] { Evented, "", "", 40.0, "", "W7:Canister changed" }, Row(worksheet, 3));
                 Assert.True(worksheet.Row(4).IsEmpty());
             }
 
