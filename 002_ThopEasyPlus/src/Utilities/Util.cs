@@ -84,18 +84,21 @@ namespace ThopEasyPlus.Utilities
                 Match singleMatch = matches[0];
                 string extractedSerial = singleMatch.Groups["serial"].Value;
                 string extractedTherapy = singleMatch.Groups["therapy"].Value;
-                // The optional "(n)" suffix lets numbered copies count toward the next number.
+                // The optional "(n)" suffix is captured, so the next number is one above the
+                // highest copy and a gap left by a deleted copy is not reused.
                 const string numberPattern = @"(\((?<number>\d*)\))*";
                 string optionalEnumerationOnDuplication = string.Format("{0}_{1}{2}.log", extractedSerial, extractedTherapy,
                                                                         numberPattern);
                 var regex2 = new Regex(optionalEnumerationOnDuplication);
                 // The pattern is unanchored and is tested against full paths, so any path
                 // containing the base name matches. The existing file itself always matches, which
-                // keeps the count at least 1 and keeps Last() from throwing.
+                // keeps the list from being empty, so Max() and Last() do not throw.
                 List<string> matchingFiles = Directory.GetFiles(directory).Where(path => regex2.IsMatch(path)).ToList();
                 matchingFiles.ForEach(path => Log.DebugFormat("Matched: {0}", path));
+                int nextNumber = matchingFiles.Select(path => regex2.Match(path).Groups["number"].Value)
+                                              .Max(number => number.Length == 0 ? 0 : int.Parse(number)) + 1;
                 string newNameEnumerated = string.Format("{0}_{1}({2}).log", extractedSerial, extractedTherapy,
-                                                         matchingFiles.Count);
+                                                         nextNumber);
                 string lastName = matchingFiles.Last();
                 Log.DebugFormat("The last matching file was: {0}", lastName);
                 Log.DebugFormat("The new name: {0}", newNameEnumerated);

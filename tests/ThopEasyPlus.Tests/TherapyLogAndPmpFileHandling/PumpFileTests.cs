@@ -87,6 +87,11 @@ namespace ThopEasyPlus.Tests.TherapyLogAndPmpFileHandling
             Assert.Equal(headers.Concat(Bytes(therapy6)), File.ReadAllBytes(Path.Combine(folder, "1234_6.log")));
             Assert.Equal(headers.Concat(Bytes(therapy5)), File.ReadAllBytes(Path.Combine(folder, "1234_5(1).log")));
             Assert.True(File.Exists(Path.Combine(folder, "1234_6(1).log")));
+
+            handler.CreateLogFilesFromPumpFile(FileType.pmp, pumpFilePath, folder);
+            File.Delete(Path.Combine(folder, "1234_5(1).log"));
+            handler.CreateLogFilesFromPumpFile(FileType.pmp, pumpFilePath, folder);
+            Assert.True(File.Exists(Path.Combine(folder, "1234_5(3).log")));
         }
 
         [Fact]
