@@ -17,7 +17,7 @@ namespace ThopEasyPlus.ComLibWrapper
         /// otherwise an Errors description can be found in ComLibErrorCode.cs.
         /// </returns>
         [DllImport("ComLibSingleton.dll", EntryPoint = "GetInfo", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-        private static extern int GetInfo([MarshalAs(UnmanagedType.LPStruct)] PumpInfoHeader dataBlock);
+        private static extern int GetInfo([In, Out] PumpInfoHeader dataBlock);
 
         /// <summary>
         /// Initializes a new instance of the <see cref="ComLibGetInfo"/> class.

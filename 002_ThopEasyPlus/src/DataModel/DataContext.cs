@@ -166,7 +166,7 @@ namespace ThopEasyPlus.DataModel
         public TimeSpan UtcOffset
         {
             get { var now = DateTime.Now;
-                  return now - DateTime.UtcNow; }
+                  return TimeZoneInfo.Local.GetUtcOffset(now); }
         }
 
         // Command handling
@@ -541,8 +541,9 @@ namespace ThopEasyPlus.DataModel
 
                 switch (msgBoxResult)
                 {
-                    // Only Cancel aborts the caller's action. No returns true without saving, so
-                    // the changes are discarded by whatever follows.
+                    // Cancel, or Yes with a save that is cancelled or fails, aborts the caller's
+                    // action. No returns true without saving, so the changes are discarded by
+                    // whatever follows.
                     case System.Windows.MessageBoxResult.Cancel:
                         success = false;
                         break;
@@ -551,10 +552,12 @@ namespace ThopEasyPlus.DataModel
                         if (string.IsNullOrEmpty(filePath))
                         {
                             saveAsDocumentCommand.Execute( null );
+                            success = saveAsDocumentCommand.CommandData.ExecuteSuccess;
                         }
                         else
                         {
                             saveDocumentCommand.Execute(null);
+                            success = saveDocumentCommand.CommandData.ExecuteSuccess;
                         }
                         break;
                 }
@@ -696,7 +699,7 @@ namespace ThopEasyPlus.DataModel
                         if ( flList.Count == 0 )
                         {
                             IFlowData fD = this.FlowTable.CreateFlowData();
-                            fD.FlowData = logChunk.Data.LogAData.Flow.Avg;
+                            fD.FlowData = logChunk.Data.LogDData.Flow.Avg;
                             fD.TimeStamp = time;
                             this.FlowTable.AddFlowData( fD );
 

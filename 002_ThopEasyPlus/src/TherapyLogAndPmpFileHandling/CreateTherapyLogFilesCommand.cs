@@ -30,8 +30,7 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
                 openFileDialog.Filter = "All files (*.*)|*.*|ThopEasy Pump files (*.pmp)|*.pmp";
                 openFileDialog.FilterIndex = 2;
                 openFileDialog.RestoreDirectory = true;
-                // If the dialog is cancelled, CommandData keeps the previous path and type, and
-                // the creation below still runs with them.
+                // If the dialog is cancelled, no log files are created and the command fails.
                 if (openFileDialog.ShowDialog().GetValueOrDefault())
                 {
                     CommandData.FilePath = openFileDialog.FileName;
@@ -40,8 +39,11 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
                     string fileExtension = Path.GetExtension(openFileDialog.FileName);
                     CommandData.FileType = DataModel.FileTypeMapper.ExtensionToType(fileExtension);
                 }
-                // Failures, including a null path from an earlier cancel, are logged and reported
-                // only as a false result.
+                else
+                {
+                    return result;
+                }
+                // Failures are logged and reported only as a false result.
                 try
                 {
                     var therapyLogFileHandler = ServiceLocator.Current.GetInstance<ITherapyLogFileHandler>();

@@ -10,8 +10,8 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
     public struct Evnt
     {
        /// <summary>
-       /// The field sizes add up to 17 bytes with Pack of 1, and the declared Size must match the
-       /// device record.
+       /// The fields take 21 bytes with Pack of 1, more than the declared Size of 17, which is
+       /// therefore not applied; the program reads only SetNegativePressure, at offset 8.
        /// </summary>
        public uint Ticks;
        /// <summary>
