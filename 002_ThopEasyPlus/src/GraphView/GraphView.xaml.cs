@@ -19,7 +19,8 @@ namespace ThopEasyPlus.GraphView
             InitializeComponent();
             Unloaded += OnUnloaded;
             commandHandler = ServiceLocator.Current.GetInstance<ICommandHandler>();
-            // Registered on construction and never removed in the shown code.
+            // Registered on construction; removed while the view is unloaded and registered
+            // again when it is loaded once more.
             commandHandler.AddRegistrar(this);
         }
 
@@ -39,6 +40,14 @@ namespace ThopEasyPlus.GraphView
 
         private void OnUnloaded(object sender, RoutedEventArgs routedEventArgs)
         {
+            commandHandler.RemoveRegistrar(this);
+            Loaded += OnReloaded;
+        }
+
+        private void OnReloaded(object sender, RoutedEventArgs routedEventArgs)
+        {
+            Loaded -= OnReloaded;
+            commandHandler.AddRegistrar(this);
         }
     }
 }

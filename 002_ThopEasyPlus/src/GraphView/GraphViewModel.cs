@@ -1234,10 +1234,9 @@ namespace ThopEasyPlus.GraphView
                     }
                     else
                     {
-                        // Unlike the set-event branch, this Last() is not inside a try block, so
-                        // an error event with no preset data and an empty area series throws out
-                        // of this method.
-                        this.areaSeriesSetPressure.Points.Add(DateTimeAxis.CreateDataPoint(errorTime, this.areaSeriesSetPressure.Points.Last().Y));
+                        // With no preset data and an empty area series, the band starts at 0, as
+                        // the flow and pressure lines do without data.
+                        this.areaSeriesSetPressure.Points.Add(DateTimeAxis.CreateDataPoint(errorTime, this.areaSeriesSetPressure.Points.LastOrDefault().Y));
                     }
 
                     this.areaSeriesSetPressure.Points2.Add(DateTimeAxis.CreateDataPoint(errorTime, 0));

@@ -200,7 +200,12 @@ namespace ThopEasyPlus.GraphView
 
             // ZoomAt(1/factor) scales the span by old/new, leaving exactly the limit. For example,
             // a 40-day span with a 30-day limit gives factor 0.75, and ZoomAt(1.333) leaves 30
-            // days.
+            // days. A zero span cannot be scaled, so the limit is laid around the point instead.
+            if (oldTimeSpan == TimeSpan.Zero)
+            {
+                this.dateTimeAxisZoomRange.Axis.Zoom(axisXValue - newTimeSpan.TotalDays / 2, axisXValue + newTimeSpan.TotalDays / 2);
+                return;
+            }
             var factor = newTimeSpan.TotalSeconds / oldTimeSpan.TotalSeconds;
 
             this.dateTimeAxisZoomRange.Axis.ZoomAt(1 / factor, axisXValue);
@@ -214,6 +219,11 @@ namespace ThopEasyPlus.GraphView
         {
             var oldTimeSpan = this.dateTimeAxisZoomRange.GetCurrentIntervalLength();
             var newTimeSpan = this.dateTimeAxisZoomRange.SmallesZoomRangeInDays;
+            if (oldTimeSpan == TimeSpan.Zero)
+            {
+                this.dateTimeAxisZoomRange.Axis.Zoom(axisXValue - newTimeSpan.TotalDays / 2, axisXValue + newTimeSpan.TotalDays / 2);
+                return;
+            }
 
             var factor = newTimeSpan.TotalSeconds / oldTimeSpan.TotalSeconds;
 

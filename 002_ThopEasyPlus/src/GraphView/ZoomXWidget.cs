@@ -100,8 +100,12 @@ namespace ThopEasyPlus.GraphView
                 if (isLeftMouseButtonDown)
                 {
                     plot.HideZoomRectangle();
-                    // Only the date-time axis is zoomed; the value axes keep their range.
-                    ZoomAxis(dateTimeAxis, startX, endX);
+                    // Only the date-time axis is zoomed; the value axes keep their range. A click
+                    // without a drag leaves the axis as it is.
+                    if (startX != endX)
+                    {
+                        ZoomAxis(dateTimeAxis, startX, endX);
+                    }
                     plot.InvalidatePlot(true);
                 }
             }
