@@ -46,7 +46,7 @@ namespace ThopEasyPlus.ComLibWrapper
 
                 if (UIntPtr.Zero == hModule)
                 {
-                    int error = GetLastError();
+                    int error = Marshal.GetLastWin32Error();
 
                     // Win32 error 193 (ERROR_BAD_EXE_FORMAT) is reported to the user as a 32
                     // versus 64 bit mismatch.

@@ -21,6 +21,7 @@ namespace ThopEasyPlus.DataModel
         {
             Log.Info("BrowseFolderCommand triggered.");
             bool returnValue = false;
+            fbd?.Dispose();
             fbd = new System.Windows.Forms.FolderBrowserDialog();
             fbd.Description = ThopEasyPlusRes.SettingsViewRes.BrowseFolderDesc;
             // Only the parent of the stored log folder is checked. If that parent is missing, the

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace ThopEasyPlus.DataModel
 {
@@ -17,6 +18,11 @@ namespace ThopEasyPlus.DataModel
 			{
 				bool ignoreCaseWhileParsing = true;
 				fileType = (FileType)(Enum.Parse(typeof(FileType), fileExtension, ignoreCaseWhileParsing));
+				// Enum.Parse also takes numbers, so only an extension that is a type's name maps to it.
+				if (!Enum.GetNames(typeof(FileType)).Contains(fileExtension, StringComparer.OrdinalIgnoreCase))
+				{
+					fileType = FileType.Unsupported;
+				}
 			}
 			catch (Exception)
 			{

@@ -308,6 +308,7 @@ namespace ThopEasyPlus.EventView
 			// design mode nothing was registered, so nothing is removed.
 			if (!this.IsInDesignMode)
 			{
+				ServiceLocator.Current.GetInstance<ICommandHandler>().RemoveRegistrar(this);
 				this.dataContext.RemoveRegistrar(this);
 				ServiceLocator.Current.GetInstance<ISelectionHandler>().RemoveRegistrar(this);
 				this.EventTumblerContainer.Dispose();

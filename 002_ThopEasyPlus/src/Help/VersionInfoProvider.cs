@@ -41,12 +41,12 @@ namespace ThopEasyPlus.Help
             string strResult = string.Empty;
             try
             {
-               ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem");
+               using ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem");
+               using ManagementObjectCollection results = searcher.Get();
 
                // The Caption of the first WMI result is used. A missing, null or non-string value
                // falls back to the placeholder below.
-               string operatingSystem = searcher
-                                            .Get()
+               string operatingSystem = results
                                             .OfType<ManagementObject>()
                                             .Select(item => item.GetPropertyValue("Caption"))
                                             .FirstOrDefault()

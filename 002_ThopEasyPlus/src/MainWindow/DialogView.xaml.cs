@@ -62,12 +62,17 @@ namespace ThopEasyPlus.MainWindow
     public DialogView()
     {
       InitializeComponent();
-      // The DataContext is disposed when the dispatcher shuts down, not when this window closes.
+      // While this window is open, its DataContext is disposed when the dispatcher shuts down;
+      // closing the window drops both subscriptions, so the closed window is not kept alive.
       Dispatcher.ShutdownStarted += OnDispatcherOnShutdownStarted;
       PreviewKeyDown += OnPreviewKeyDown;
       var dialogViewModel = (DialogViewModel)DataContext;
       dialogViewModel.PropertyChanged += OnDialogViewModelPropertyChanged;
-      Closed += (sender, args) => dialogViewModel.PropertyChanged -= OnDialogViewModelPropertyChanged;
+      Closed += (sender, args) =>
+      {
+        dialogViewModel.PropertyChanged -= OnDialogViewModelPropertyChanged;
+        Dispatcher.ShutdownStarted -= OnDispatcherOnShutdownStarted;
+      };
     }
 
     /// <summary>

@@ -582,7 +582,7 @@ namespace ThopEasyPlus.MainWindow
                 var serializer = new XmlLayoutSerializer(DockingManager);
                 serializer.LayoutSerializationCallback += (s, e) => { };
 
-                var stream = Util.GetEmbeddedFile(Assembly.GetExecutingAssembly(), "ThopEasy.Default.Layout.xml");
+                using var stream = Util.GetEmbeddedFile(Assembly.GetExecutingAssembly(), "ThopEasy.Default.Layout.xml");
                 serializer.Deserialize(stream);
             }
 
@@ -703,7 +703,7 @@ namespace ThopEasyPlus.MainWindow
                     // layout out as the user file.
                     var serializer = new XmlLayoutSerializer(DockingManager);
 
-                    var s = Util.GetEmbeddedFile(Assembly.GetExecutingAssembly(), "ThopEasy.Default.Layout.xml");
+                    using var s = Util.GetEmbeddedFile(Assembly.GetExecutingAssembly(), "ThopEasy.Default.Layout.xml");
                     serializer.Deserialize(s);
 
                     serializer.Serialize(filePath);
