@@ -1,12 +1,12 @@
 using System;
 using System.Globalization;
-using System.Runtime.InteropServices;
 using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows;
+using Meltenex.Infrastructure.WpfHelpers;
 using ThopEasyPlus.TherapyLogAndPmpFileHandling;
 
 namespace ThopEasyPlus.WpfHelpers
@@ -16,9 +16,6 @@ namespace ThopEasyPlus.WpfHelpers
     /// </summary>
     public class PumpTypeToTherapyIconConverter : IValueConverter
     {
-        [DllImport("gdi32.dll")]
-        private static extern bool DeleteObject(IntPtr hObject);
-
         public object Convert(object value, Type targetType, object parameter,
               CultureInfo culture)
         {
@@ -39,20 +36,9 @@ namespace ThopEasyPlus.WpfHelpers
             // image.
             if (bmp != null)
             {
-                // Converts the GDI+ bitmap to a WPF BitmapSource through an HBITMAP, which is
-                // deleted once the source holds its copy.
-                IntPtr hBitmap = bmp.GetHbitmap();
-                try
-                {
-                    source = Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
-                        IntPtr.Zero,
-                        Int32Rect.Empty,
-                        BitmapSizeOptions.FromEmptyOptions());
-                }
-                finally
-                {
-                    DeleteObject(hBitmap);
-                }
+                // Converts the GDI+ bitmap to a WPF BitmapSource through an HBITMAP, which the
+                // infrastructure converter deletes once the source holds its copy.
+                source = (BitmapSource)new BitmapToBitmapSourceConverter().Convert(bmp, targetType, parameter, culture);
             }
 
             return source;
