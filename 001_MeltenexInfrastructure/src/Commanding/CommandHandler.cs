@@ -7,9 +7,9 @@ namespace Meltenex.Infrastructure.Commanding
     public class CommandHandler : ICommandHandler
     {
         private readonly IDictionary<Type, IList<ICommandRegistrarBase>> commandCanPerformDataTypeToRegistrarDictionary = new Dictionary<Type, IList<ICommandRegistrarBase>>();
-        private readonly IDictionary<Type, IList<ICommandRegistrarBase>> commandPrePerformDataTypeToRegistratDictionary = new Dictionary<Type, IList<ICommandRegistrarBase>>();
+        private readonly IDictionary<Type, IList<ICommandRegistrarBase>> commandPrePerformDataTypeToRegistrarDictionary = new Dictionary<Type, IList<ICommandRegistrarBase>>();
         private readonly IDictionary<Type, IList<ICommandRegistrarBase>> commandPerformDataTypeToRegistrarDictionary = new Dictionary<Type, IList<ICommandRegistrarBase>>();
-        private readonly IDictionary<Type, IList<ICommandRegistrarBase>> commandPostPerformDataTypeToRegistratDictionary = new Dictionary<Type, IList<ICommandRegistrarBase>>();
+        private readonly IDictionary<Type, IList<ICommandRegistrarBase>> commandPostPerformDataTypeToRegistrarDictionary = new Dictionary<Type, IList<ICommandRegistrarBase>>();
 
         #region ICommandHandler Members
         public void AddRegistrar(ICommandRegistrarBase registrar)
@@ -32,7 +32,7 @@ namespace Meltenex.Infrastructure.Commanding
                     }
                     else if (genericTypeDefinition.Equals(typeof(ICommandPrePerformRegistrar<>)))
                     {
-                        this.AddRegistrar(this.commandPrePerformDataTypeToRegistratDictionary, registrar, commandDataType);
+                        this.AddRegistrar(this.commandPrePerformDataTypeToRegistrarDictionary, registrar, commandDataType);
                     }
                     else if (genericTypeDefinition.Equals(typeof(ICommandPerformRegistrar<>)))
                     {
@@ -40,7 +40,7 @@ namespace Meltenex.Infrastructure.Commanding
                     }
                     else if (genericTypeDefinition.Equals(typeof(ICommandPostPerformRegistrar<>)))
                     {
-                        this.AddRegistrar(this.commandPostPerformDataTypeToRegistratDictionary, registrar, commandDataType);
+                        this.AddRegistrar(this.commandPostPerformDataTypeToRegistrarDictionary, registrar, commandDataType);
                     }
                 } 
                 
@@ -67,7 +67,7 @@ namespace Meltenex.Infrastructure.Commanding
                     }
                     if (genericTypeDefinition.Equals(typeof(ICommandPrePerformRegistrar<>)))
                     {
-                        this.RemoveRegistrar(this.commandPrePerformDataTypeToRegistratDictionary, registrar, commandDataType);
+                        this.RemoveRegistrar(this.commandPrePerformDataTypeToRegistrarDictionary, registrar, commandDataType);
                     }
                     if (genericTypeDefinition.Equals(typeof(ICommandPerformRegistrar<>)))
                     {
@@ -75,7 +75,7 @@ namespace Meltenex.Infrastructure.Commanding
                     }
                     if (genericTypeDefinition.Equals(typeof(ICommandPostPerformRegistrar<>)))
                     {
-                        this.RemoveRegistrar(this.commandPostPerformDataTypeToRegistratDictionary, registrar, commandDataType);
+                        this.RemoveRegistrar(this.commandPostPerformDataTypeToRegistrarDictionary, registrar, commandDataType);
                     }
                 } 
                 
@@ -122,9 +122,9 @@ namespace Meltenex.Infrastructure.Commanding
             IList<ICommandRegistrarBase> registrarList = null;
 
             bool prePerformSuccess = commandBase.PrePerform(parameter);
-            if (this.commandPrePerformDataTypeToRegistratDictionary.ContainsKey(commandDataType))
+            if (this.commandPrePerformDataTypeToRegistrarDictionary.ContainsKey(commandDataType))
             {
-                registrarList = this.commandPrePerformDataTypeToRegistratDictionary[commandDataType];
+                registrarList = this.commandPrePerformDataTypeToRegistrarDictionary[commandDataType];
                 int index = registrarList.Count - 1;
                 while (index >= 0)
                 {
@@ -167,9 +167,9 @@ namespace Meltenex.Infrastructure.Commanding
 
             commandBase.PostPerform(parameter, performSuccess);
 
-            if (this.commandPostPerformDataTypeToRegistratDictionary.ContainsKey(commandDataType))
+            if (this.commandPostPerformDataTypeToRegistrarDictionary.ContainsKey(commandDataType))
             {
-                registrarList = this.commandPostPerformDataTypeToRegistratDictionary[commandDataType];
+                registrarList = this.commandPostPerformDataTypeToRegistrarDictionary[commandDataType];
                 int index = registrarList.Count - 1;
                 while (index >= 0)
                 {

@@ -26,7 +26,7 @@ using System.Linq;
         private readonly IDictionary<Type, IList<IDataRegistrarBase>> dataDeletedDataTypeToRegistrarDictionary =
         new Dictionary<Type, IList<IDataRegistrarBase>>();
 
-        private readonly IDictionary<Type, IList<IDataRegistrarBase>> dataTableCleareddDataTypeToRegistrarDictionary =
+        private readonly IDictionary<Type, IList<IDataRegistrarBase>> dataTableClearedDataTypeToRegistrarDictionary =
         new Dictionary<Type, IList<IDataRegistrarBase>>();
 
         public void AddRegistrar(IDataRegistrarBase registrar)
@@ -69,7 +69,7 @@ using System.Linq;
                     }
                     else if (genericTypeDefinition.Equals(typeof(IDataTableClearedRegistrar<>)))
                     {
-                        this.AddRegistrar(this.dataTableCleareddDataTypeToRegistrarDictionary, registrar, dataType);
+                        this.AddRegistrar(this.dataTableClearedDataTypeToRegistrarDictionary, registrar, dataType);
                     } 
                 }
             }
@@ -115,7 +115,7 @@ using System.Linq;
                     }
                     else if (genericTypeDefinition.Equals(typeof(IDataTableClearedRegistrar<>)))
                     {
-                        this.RemoveRegistrar(this.dataTableCleareddDataTypeToRegistrarDictionary, registrar, dataType);
+                        this.RemoveRegistrar(this.dataTableClearedDataTypeToRegistrarDictionary, registrar, dataType);
                     } 
                 } 
                 
@@ -244,9 +244,9 @@ using System.Linq;
         public void NotifyDataTableCleared<T>(T table)
         {
             Type dataType = typeof(T);
-            if (this.dataTableCleareddDataTypeToRegistrarDictionary.ContainsKey(dataType))
+            if (this.dataTableClearedDataTypeToRegistrarDictionary.ContainsKey(dataType))
             {
-                IList<IDataRegistrarBase> registrarList = this.dataTableCleareddDataTypeToRegistrarDictionary[dataType];
+                IList<IDataRegistrarBase> registrarList = this.dataTableClearedDataTypeToRegistrarDictionary[dataType];
                 int counter = registrarList.Count - 1;
                 while (counter >= 0)
                 {
@@ -262,26 +262,26 @@ using System.Linq;
 
         #endregion
 
-        private void AddRegistrar(IDictionary<Type, IList<IDataRegistrarBase>> dictionary, IDataRegistrarBase registrar, Type commandDataType)
+        private void AddRegistrar(IDictionary<Type, IList<IDataRegistrarBase>> dictionary, IDataRegistrarBase registrar, Type dataType)
         {
             IList<IDataRegistrarBase> registrarList  = null;
-            if (dictionary.ContainsKey(commandDataType) == false)
+            if (dictionary.ContainsKey(dataType) == false)
             {
                 registrarList = new List<IDataRegistrarBase>();
-                dictionary.Add(commandDataType, registrarList);
+                dictionary.Add(dataType, registrarList);
             }
             else
             {
-                registrarList = dictionary[commandDataType];
+                registrarList = dictionary[dataType];
             }
             registrarList.Add(registrar);
         }
 
-        private void RemoveRegistrar(IDictionary<Type, IList<IDataRegistrarBase>> dictionary, IDataRegistrarBase registrar, Type commandDataType)
+        private void RemoveRegistrar(IDictionary<Type, IList<IDataRegistrarBase>> dictionary, IDataRegistrarBase registrar, Type dataType)
         {
-            if (dictionary.ContainsKey(commandDataType))
+            if (dictionary.ContainsKey(dataType))
             {
-                IList<IDataRegistrarBase> registrarList = dictionary[commandDataType];
+                IList<IDataRegistrarBase> registrarList = dictionary[dataType];
                 if (registrarList != null && registrarList.Contains(registrar))
                 {
                     registrarList.Remove(registrar);

@@ -34,23 +34,23 @@ namespace Meltenex.Infrastructure.Selection
                     continue;
                 }
 
-                Type commandDataType = null;
+                Type selectedObjectType = null;
                 var genericTypeParameters = intf.GetGenericArguments();
                 if (genericTypeParameters.Length == 1)
                 {
-                    commandDataType = genericTypeParameters[0];
+                    selectedObjectType = genericTypeParameters[0];
                 }
 
                 var genericTypeDefinition = intf.GetGenericTypeDefinition();
                 if (genericTypeDefinition == typeof(ISelectionGetSelectedObject<>))
                 {
-                    this.AddRegistrar(this.getSelectedObjectDataTypeToRegistrarDictionary, registrar, commandDataType);
+                    this.AddRegistrar(this.getSelectedObjectDataTypeToRegistrarDictionary, registrar, selectedObjectType);
                 }
                 else
                 {
                     if (genericTypeDefinition == typeof(ISelectionSetSelectedObject<>))
                     {
-                        this.AddRegistrar(this.setSelectedObjectDataTypeToRegistrarDictionary, registrar, commandDataType);
+                        this.AddRegistrar(this.setSelectedObjectDataTypeToRegistrarDictionary, registrar, selectedObjectType);
                     }
                 }
             }
@@ -70,23 +70,23 @@ namespace Meltenex.Infrastructure.Selection
                     continue;
                 }
 
-                Type commandDataType = null;
+                Type selectedObjectType = null;
                 var genericTypeParameters = intf.GetGenericArguments();
                 if (genericTypeParameters.Length == 1)
                 {
-                    commandDataType = genericTypeParameters[0];
+                    selectedObjectType = genericTypeParameters[0];
                 }
 
                 var genericTypeDefinition = intf.GetGenericTypeDefinition();
                 if (genericTypeDefinition == typeof(ISelectionGetSelectedObject<>))
                 {
-                    this.RemoveRegistrar(this.getSelectedObjectDataTypeToRegistrarDictionary, registrar, commandDataType);
+                    this.RemoveRegistrar(this.getSelectedObjectDataTypeToRegistrarDictionary, registrar, selectedObjectType);
                 }
                 else
                 {
                     if (genericTypeDefinition == typeof(ISelectionSetSelectedObject<>))
                     {
-                        this.RemoveRegistrar(this.setSelectedObjectDataTypeToRegistrarDictionary, registrar, commandDataType);
+                        this.RemoveRegistrar(this.setSelectedObjectDataTypeToRegistrarDictionary, registrar, selectedObjectType);
                     }
                 }
             }
@@ -129,12 +129,12 @@ namespace Meltenex.Infrastructure.Selection
                 // without breaking the loop.
                 for (var i = registrarList.Count - 1; i >= 0; i--)
                 {
-                    var selectedObjectSetSelecterObject = registrarList[i] as ISelectionSetSelectedObject<T>;
+                    var selectionSetSelectedObject = registrarList[i] as ISelectionSetSelectedObject<T>;
 
                     // Every registrar but the sender is told about the new selection.
-                    if (selectedObjectSetSelecterObject != null && !ReferenceEquals(selectedObjectSetSelecterObject, sender))
+                    if (selectionSetSelectedObject != null && !ReferenceEquals(selectionSetSelectedObject, sender))
                     {
-                        selectedObjectSetSelecterObject.SetSelectedObject(sender, selectedObject);
+                        selectionSetSelectedObject.SetSelectedObject(sender, selectedObject);
                     }
                 }
             }
@@ -142,28 +142,28 @@ namespace Meltenex.Infrastructure.Selection
 
         #endregion
 
-        private void AddRegistrar(IDictionary<Type, IList<ISelectionRegistrarBase>> dictionary, ISelectionRegistrarBase registrar, Type commandDataType)
+        private void AddRegistrar(IDictionary<Type, IList<ISelectionRegistrarBase>> dictionary, ISelectionRegistrarBase registrar, Type selectedObjectType)
         {
             IList<ISelectionRegistrarBase> registrarList;
             // Builds the list for a type on first use.
-            if (!dictionary.ContainsKey(commandDataType))
+            if (!dictionary.ContainsKey(selectedObjectType))
             {
                 registrarList = new List<ISelectionRegistrarBase>();
-                dictionary.Add(commandDataType, registrarList);
+                dictionary.Add(selectedObjectType, registrarList);
             }
             else
             {
-                registrarList = dictionary[commandDataType];
+                registrarList = dictionary[selectedObjectType];
             }
 
             registrarList.Add(registrar);
         }
 
-        private void RemoveRegistrar(IDictionary<Type, IList<ISelectionRegistrarBase>> dictionary, ISelectionRegistrarBase registrar, Type commandDataType)
+        private void RemoveRegistrar(IDictionary<Type, IList<ISelectionRegistrarBase>> dictionary, ISelectionRegistrarBase registrar, Type selectedObjectType)
         {
-            if (dictionary.ContainsKey(commandDataType))
+            if (dictionary.ContainsKey(selectedObjectType))
             {
-                var registrarList = dictionary[commandDataType];
+                var registrarList = dictionary[selectedObjectType];
                 if (registrarList.Contains((registrar)))
                 {
                     registrarList.Remove(registrar);
@@ -173,7 +173,7 @@ namespace Meltenex.Infrastructure.Selection
                 // registrars.
                 if (registrarList.Count == 0)
                 {
-                    dictionary.Remove(commandDataType);
+                    dictionary.Remove(selectedObjectType);
                 }
             }
         }

@@ -7,7 +7,7 @@ namespace Meltenex.Infrastructure.UserNotification
     /// <summary>
     /// Signature of the handler that shows a file picker and returns its result.
     /// </summary>
-    public delegate bool? ShowFileDialogHandler(NotificationFileDialog notificationShowDialog);
+    public delegate bool? ShowFileDialogHandler(NotificationFileDialog notificationFileDialog);
 
     public class ShowFileDialogHelper : IShowFileDialog, IShowFileDialogRegistrar
     {

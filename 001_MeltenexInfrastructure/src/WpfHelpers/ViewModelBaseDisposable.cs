@@ -8,7 +8,7 @@ namespace Meltenex.Infrastructure.WpfHelpers
 
     public class ViewModelBaseDisposable : ViewModelBase, IDisposable, IDataErrorInfo
     {
-        private readonly IDictionary<string, string> dataColumnToErrorDirctionary = new Dictionary<string, string>();
+        private readonly IDictionary<string, string> dataColumnToErrorDictionary = new Dictionary<string, string>();
 
         private bool isDisposed;
 
@@ -32,9 +32,9 @@ namespace Meltenex.Infrastructure.WpfHelpers
             get
             {
                 string errorText = string.Empty;
-                foreach (string ss in this.dataColumnToErrorDirctionary.Values.Distinct())
+                foreach (string error in this.dataColumnToErrorDictionary.Values.Distinct())
                 {
-                    errorText += ss + Environment.NewLine;
+                    errorText += error + Environment.NewLine;
                 }
                 return errorText;
             }
@@ -44,7 +44,7 @@ namespace Meltenex.Infrastructure.WpfHelpers
         {
             get
             {
-                return this.dataColumnToErrorDirctionary.Count > 0;
+                return this.dataColumnToErrorDictionary.Count > 0;
             }
         }
 
@@ -53,9 +53,9 @@ namespace Meltenex.Infrastructure.WpfHelpers
             get
             {
                 string error = string.Empty;
-                if (this.dataColumnToErrorDirctionary.ContainsKey(columnName))
+                if (this.dataColumnToErrorDictionary.ContainsKey(columnName))
                 {
-                    error = this.dataColumnToErrorDirctionary[columnName];
+                    error = this.dataColumnToErrorDictionary[columnName];
                 }
                 return error;
             }
@@ -75,7 +75,7 @@ namespace Meltenex.Infrastructure.WpfHelpers
 
         public void DumpErrorContentsToConsole()
         {
-            foreach (var pair in this.dataColumnToErrorDirctionary)
+            foreach (var pair in this.dataColumnToErrorDictionary)
             {
                 Console.WriteLine("{0}: {1}", pair.Key, pair.Value);
                 Console.Out.Flush();
@@ -84,23 +84,23 @@ namespace Meltenex.Infrastructure.WpfHelpers
 
         protected void RemoveError(string columnName)
         {
-            if (this.dataColumnToErrorDirctionary.ContainsKey(columnName))
+            if (this.dataColumnToErrorDictionary.ContainsKey(columnName))
             {
-                this.dataColumnToErrorDirctionary.Remove(columnName);
+                this.dataColumnToErrorDictionary.Remove(columnName);
             }
         }
 
         protected void AddError(string columnName, string error)
         {
-            if (this.dataColumnToErrorDirctionary.ContainsKey(columnName))
+            if (this.dataColumnToErrorDictionary.ContainsKey(columnName))
             {
-                string errorText = this.dataColumnToErrorDirctionary[columnName];
+                string errorText = this.dataColumnToErrorDictionary[columnName];
                 errorText += Environment.NewLine;
                 errorText += error;
-                this.dataColumnToErrorDirctionary[columnName] = errorText;
+                this.dataColumnToErrorDictionary[columnName] = errorText;
                 return;
             }
-            this.dataColumnToErrorDirctionary.Add(columnName, error);
+            this.dataColumnToErrorDictionary.Add(columnName, error);
         }
 
         protected virtual void Dispose(bool disposing)
