@@ -51,9 +51,9 @@ namespace ObleRen.Controls
                 DependencyObject child = VisualTreeHelper.GetChild(parent, i);
 
                 // If the child is not of the request child type child.
-                T childType = child as T;
+                T typedChild = child as T;
                 // Children of another type are searched but never counted.
-                if (childType == null)
+                if (typedChild == null)
                 {
                     // Recursively drill down the tree 
                     foundChild = FindChild<T>(child, childName, findIndex, ref foundCount);

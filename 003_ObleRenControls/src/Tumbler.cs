@@ -50,7 +50,7 @@ namespace ObleRen.Controls
             Grid selectedTumbler = GetSelectedTumbler();
             if (selectedTumbler != null)
             {
-                TumblerPreviewMouseWheel(selectedTumbler, e);
+                TumblerMouseWheel(selectedTumbler, e);
             }
         }
 
@@ -109,10 +109,10 @@ namespace ObleRen.Controls
                     double tumblerHeight = tumblerItemPresenter.ActualHeight;
                     // Whole items dragged, rounded: 50 px up with 40 px items gives 1.25, so one
                     // item on.
-                    double draggedTumbler = dragDelta / tumblerHeight;
-                    int clickOffset = (int)Math.Round(draggedTumbler);
+                    double draggedItems = dragDelta / tumblerHeight;
+                    int indexOffset = (int)Math.Round(draggedItems);
 
-                    int result = column.SelectedIndex + clickOffset;
+                    int result = column.SelectedIndex + indexOffset;
                     // Clamped to the first and last items; an empty column would give -1.
                     column.SelectedIndex = Math.Min(Math.Max(0, result),
                         column.Values.Count - 1);
@@ -168,7 +168,7 @@ namespace ObleRen.Controls
             }
         }
 
-        private void TumblerPreviewMouseWheel(
+        private void TumblerMouseWheel(
             Grid selectedTumbler, 
             MouseWheelEventArgs mouseWheelEventArgs)
         {
@@ -180,12 +180,12 @@ namespace ObleRen.Controls
                 {
                     // Wheel down moves to the next item, wheel up to the previous; a step past
                     // either end is ignored.
-                    int offsetDelta = column.SelectedIndex 
+                    int newIndex = column.SelectedIndex 
                         + (mouseWheelEventArgs.Delta < 0 ? 1 : -1);
 
-                    if (offsetDelta >= 0 && offsetDelta < column.Values.Count)
+                    if (newIndex >= 0 && newIndex < column.Values.Count)
                     {
-                        column.SelectedIndex = offsetDelta;
+                        column.SelectedIndex = newIndex;
                     }
                 }
             }

@@ -20,14 +20,14 @@ namespace ObleRen.Controls
         {
             // values[0] and values[1] must be the column's Grid and the canvas; anything else
             // skips positioning.
-            Grid tumblerBorder = values[0] as Grid;
+            Grid itemsGrid = values[0] as Grid;
             Canvas containerCanvas = values[1] as Canvas;
 
-            if (tumblerBorder != null && containerCanvas != null)
+            if (itemsGrid != null && containerCanvas != null)
             {
-                ITumblerColumn column = tumblerBorder.Tag as ITumblerColumn;
+                ITumblerColumn column = itemsGrid.Tag as ITumblerColumn;
                 ContentPresenter tumblerItemPresenter =
-                    tumblerBorder.FindChild<ContentPresenter>(string.Empty, 0);
+                    itemsGrid.FindChild<ContentPresenter>(string.Empty, 0);
 
                 if (column != null && tumblerItemPresenter != null)
                 {
@@ -41,11 +41,11 @@ namespace ObleRen.Controls
                     DoubleAnimation animation = new DoubleAnimation();
                     // Starting from the current top keeps a dragged column moving on from where it
                     // was let go.
-                    animation.From = Canvas.GetTop(tumblerBorder);
+                    animation.From = Canvas.GetTop(itemsGrid);
                     animation.To = offset;
                     animation.Duration =
                         new Duration(TimeSpan.FromMilliseconds(100));
-                    tumblerBorder.BeginAnimation(Canvas.TopProperty, animation);
+                    itemsGrid.BeginAnimation(Canvas.TopProperty, animation);
                 }
             }
 
