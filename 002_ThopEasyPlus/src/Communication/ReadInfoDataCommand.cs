@@ -104,7 +104,7 @@ namespace ThopEasyPlus.Communication
 
         var initializeLogger = new ComLibInitializeLogger();
         // Logger setup failures are only logged, and the read goes ahead anyway.
-        if (initializeLogger.Invoke(@"ComLib.log4cxxConfig.xml") != 0)
+        if (initializeLogger.Invoke(Constants.ComLibLoggerConfigFile) != 0)
         {
           Log.Error("Failed to setup ComLib Logger with config file");
         }

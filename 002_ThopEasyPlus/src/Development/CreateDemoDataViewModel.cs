@@ -357,16 +357,16 @@ namespace ThopEasyPlus.Development
          }
 
          //Generating relation between EventData and MaxPressureEvent
-         var EventCount = dataContext.EventTable.EventData.Count(eData => eData.EventCode == 511);
+         var code511EventCount = dataContext.EventTable.EventData.Count(eData => eData.EventCode == 511);
          // This guarantees at least one event with code 511 whenever any events exist, by
          // overwriting the code of one randomly chosen event.
-         if (EventCount == 0)
+         if (code511EventCount == 0)
          {
-             var TotalEvent  = dataContext.EventTable.EventData.Count();
-             if (TotalEvent > 0)
+             var totalEventCount = dataContext.EventTable.EventData.Count();
+             if (totalEventCount > 0)
              {
-                 var TotalRandom = random.Next(TotalEvent);
-                 dataContext.EventTable.EventData.ElementAt(TotalRandom).EventCode = 511;
+                 var randomIndex = random.Next(totalEventCount);
+                 dataContext.EventTable.EventData.ElementAt(randomIndex).EventCode = 511;
              }
          }
       }

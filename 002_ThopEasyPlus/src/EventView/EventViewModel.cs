@@ -31,7 +31,7 @@ namespace ThopEasyPlus.EventView
 		/// </summary>
 		public EventViewModel()
 		{
-			this.ContentId = "EventView";
+			this.ContentId = Constants.EventViewContentId;
 			this.Name = "EventView";
 			this.Title = "Event View";
 			this.SelectedEventDescription = EventViewRes.SelectedEventEmpty;
@@ -276,7 +276,7 @@ namespace ThopEasyPlus.EventView
 
 			// The shown time is the latest of the three measurement times; missing values
 			// contribute MinValue and so never win unless all three are missing.
-			DateTime highestDate = this.SelectHightesDate(timeOfMeasurementPressureValue, timeOfMeasurementFlowValue, timeOfMeasurementFluidValue);
+			DateTime highestDate = this.SelectHighestDate(timeOfMeasurementPressureValue, timeOfMeasurementFlowValue, timeOfMeasurementFluidValue);
 			string dateDescription = this.FormatDateForOutput(highestDate);
 			this.TrackingTime = dateDescription;
 		}
@@ -400,21 +400,21 @@ namespace ThopEasyPlus.EventView
 
 		private double GetFluidValue(DateTime timeStamp, out DateTime timeOfMeasurement)
 		{
-			double measuredFlowValue = double.NaN;
+			double measuredFluidValue = double.NaN;
 			timeOfMeasurement = DateTime.MinValue;
 			var measuredFluidData = this.dataContext.FluidTable.GetFluidData(timeStamp);
 			if (measuredFluidData != null)
 			{
-				measuredFlowValue = measuredFluidData.FluidData;
+				measuredFluidValue = measuredFluidData.FluidData;
 				timeOfMeasurement = measuredFluidData.TimeStamp;
 			}
-			return measuredFlowValue;
+			return measuredFluidValue;
 		}
 
 		/// <summary>
 		/// Returns the latest date, or MinValue when called with no dates.
 		/// </summary>
-		private DateTime SelectHightesDate(params DateTime[] dates)
+		private DateTime SelectHighestDate(params DateTime[] dates)
 		{
 			var selectedDate = DateTime.MinValue;
 			if (dates.Any())

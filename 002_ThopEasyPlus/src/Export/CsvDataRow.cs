@@ -14,12 +14,12 @@ namespace ThopEasyPlus.Export
         {
         }
         
-        public CsvDataRow(DateTime date, double fluid, double pressure, double presetPresure, double flow, string eventData)
+        public CsvDataRow(DateTime date, double fluid, double pressure, double presetPressure, double flow, string eventData)
         {
             Date = date;
             Fluid = fluid;
             Pressure = pressure;
-            PresetPressure = presetPresure;
+            PresetPressure = presetPressure;
             Flow = flow;
             Event = eventData;
         }

@@ -21,19 +21,19 @@ namespace ThopEasyPlus.Export
         {
             // Keyed by timestamp, so entries from different tables with the same time share a row;
             // for the same timestamp within one table, the last entry wins.
-            IDictionary<DateTime, CsvDataRow> dictionaryOfCsvDatarows = new Dictionary<DateTime, CsvDataRow>();
+            IDictionary<DateTime, CsvDataRow> dictionaryOfCsvDataRows = new Dictionary<DateTime, CsvDataRow>();
 
             foreach (IEventData eventData in dataContext.EventTable.EventData)
             {
                 CsvDataRow csvDataRow;
-                if (dictionaryOfCsvDatarows.ContainsKey(eventData.TimeStamp))
+                if (dictionaryOfCsvDataRows.ContainsKey(eventData.TimeStamp))
                 {
-                    csvDataRow = dictionaryOfCsvDatarows[eventData.TimeStamp];
+                    csvDataRow = dictionaryOfCsvDataRows[eventData.TimeStamp];
                 }
                 else
                 {
                     csvDataRow = new CsvDataRow();
-                    dictionaryOfCsvDatarows.Add(eventData.TimeStamp, csvDataRow);
+                    dictionaryOfCsvDataRows.Add(eventData.TimeStamp, csvDataRow);
                 }
                 // Date is set again for existing rows, with the same key value, so the result is
                 // unchanged.
@@ -44,14 +44,14 @@ namespace ThopEasyPlus.Export
             foreach (IFluidData fluidData in dataContext.FluidTable.FluidData)
             {
                 CsvDataRow csvDataRow;
-                if (dictionaryOfCsvDatarows.ContainsKey(fluidData.TimeStamp))
+                if (dictionaryOfCsvDataRows.ContainsKey(fluidData.TimeStamp))
                 {
-                    csvDataRow = dictionaryOfCsvDatarows[fluidData.TimeStamp];
+                    csvDataRow = dictionaryOfCsvDataRows[fluidData.TimeStamp];
                 }
                 else
                 {
                     csvDataRow = new CsvDataRow();
-                    dictionaryOfCsvDatarows.Add(fluidData.TimeStamp, csvDataRow);
+                    dictionaryOfCsvDataRows.Add(fluidData.TimeStamp, csvDataRow);
                 }
                 csvDataRow.Date = fluidData.TimeStamp;
                 csvDataRow.Fluid = fluidData.FluidData;
@@ -60,14 +60,14 @@ namespace ThopEasyPlus.Export
             foreach (IFlowData flowData in dataContext.FlowTable.FlowData)
             {
                 CsvDataRow csvDataRow;
-                if (dictionaryOfCsvDatarows.ContainsKey(flowData.TimeStamp))
+                if (dictionaryOfCsvDataRows.ContainsKey(flowData.TimeStamp))
                 {
-                    csvDataRow = dictionaryOfCsvDatarows[flowData.TimeStamp];
+                    csvDataRow = dictionaryOfCsvDataRows[flowData.TimeStamp];
                 }
                 else
                 {
                     csvDataRow = new CsvDataRow();
-                    dictionaryOfCsvDatarows.Add(flowData.TimeStamp, csvDataRow);
+                    dictionaryOfCsvDataRows.Add(flowData.TimeStamp, csvDataRow);
                 }
                 csvDataRow.Date = flowData.TimeStamp;
                 // Flow is rounded to whole numbers, e.g. 12.6 to 13; both pressures are rounded to
@@ -78,14 +78,14 @@ namespace ThopEasyPlus.Export
             foreach (IMeasuredPressureData measPressureData in dataContext.MeasuredPressureTable.MeasuredPressureData)
             {
                 CsvDataRow csvDataRow;
-                if (dictionaryOfCsvDatarows.ContainsKey(measPressureData.TimeStamp))
+                if (dictionaryOfCsvDataRows.ContainsKey(measPressureData.TimeStamp))
                 {
-                    csvDataRow = dictionaryOfCsvDatarows[measPressureData.TimeStamp];
+                    csvDataRow = dictionaryOfCsvDataRows[measPressureData.TimeStamp];
                 }
                 else
                 {
                     csvDataRow = new CsvDataRow();
-                    dictionaryOfCsvDatarows.Add(measPressureData.TimeStamp, csvDataRow);
+                    dictionaryOfCsvDataRows.Add(measPressureData.TimeStamp, csvDataRow);
                 }
                 csvDataRow.Date = measPressureData.TimeStamp;
                 csvDataRow.Pressure = Math.Round(measPressureData.PressureData, 1);
@@ -94,14 +94,14 @@ namespace ThopEasyPlus.Export
             foreach (IPresetPressureData presetPressureData in dataContext.PresetPressureTable.PresetPressureData)
             {
                 CsvDataRow csvDataRow;
-                if (dictionaryOfCsvDatarows.ContainsKey(presetPressureData.TimeStamp))
+                if (dictionaryOfCsvDataRows.ContainsKey(presetPressureData.TimeStamp))
                 {
-                    csvDataRow = dictionaryOfCsvDatarows[presetPressureData.TimeStamp];
+                    csvDataRow = dictionaryOfCsvDataRows[presetPressureData.TimeStamp];
                 }
                 else
                 {
                     csvDataRow = new CsvDataRow();
-                    dictionaryOfCsvDatarows.Add(presetPressureData.TimeStamp, csvDataRow);
+                    dictionaryOfCsvDataRows.Add(presetPressureData.TimeStamp, csvDataRow);
                 }
                 csvDataRow.Date = presetPressureData.TimeStamp;
                 csvDataRow.PresetPressure = Math.Round(presetPressureData.PressureData, 1);
@@ -109,7 +109,7 @@ namespace ThopEasyPlus.Export
 
             // Dictionary order is not sorted by time; callers needing chronological rows must
             // sort.
-            return dictionaryOfCsvDatarows;
+            return dictionaryOfCsvDataRows;
         }
     }
 }

@@ -25,7 +25,7 @@ namespace ThopEasyPlus.Export
         #endregion
 
         #region Member fields
-        private readonly double qualitiyDpi;
+        private readonly double qualityDpi;
         private readonly double zoomInFactor;
         #endregion
 
@@ -39,8 +39,8 @@ namespace ThopEasyPlus.Export
             // The quality value is the render DPI and is expected to be at least 96.
             Contract.Ensures((int)imageQuality >= JpgExporter.OriginalDpi);
 
-            this.qualitiyDpi = (int)imageQuality;
-            this.zoomInFactor = this.qualitiyDpi / OriginalDpi;
+            this.qualityDpi = (int)imageQuality;
+            this.zoomInFactor = this.qualityDpi / OriginalDpi;
         }
         #endregion
 
@@ -71,7 +71,7 @@ namespace ThopEasyPlus.Export
             var width = (int)Math.Round(renderingSize.Width * this.zoomInFactor);
             var height = (int)Math.Round(element.RenderSize.Height * this.zoomInFactor);
 
-            var rbtm = new RenderTargetBitmap(width, height, this.qualitiyDpi, this.qualitiyDpi, PixelFormats.Default);
+            var renderTargetBitmap = new RenderTargetBitmap(width, height, this.qualityDpi, this.qualityDpi, PixelFormats.Default);
 
             var drawingVisual = new DrawingVisual();
 
@@ -80,17 +80,16 @@ namespace ThopEasyPlus.Export
                 // The VisualBrush paints the element into the full bitmap no matter where it sits
                 // in the window.
                 var visualBrush = new VisualBrush(element);
-                var rect = new Rect(new Windows.Point(0, 0), new Windows.Size(rbtm.Width, rbtm.Height));
+                var rect = new Rect(new Windows.Point(0, 0), new Windows.Size(renderTargetBitmap.Width, renderTargetBitmap.Height));
                 drawingContext.DrawRectangle(visualBrush, null, rect);
             }
 
-            rbtm.Render(drawingVisual);
+            renderTargetBitmap.Render(drawingVisual);
 
             // Converts the bitmap to a GDI+ image through the clipboard, replacing its contents;
             // this runs on an STA thread.
-            Windows.Clipboard.SetImage(rbtm);
-            var imageFromClipboard = Clipboard.GetImage();
-            return imageFromClipboard;
+            Windows.Clipboard.SetImage(renderTargetBitmap);
+            return Clipboard.GetImage();
         }
         #endregion
     }

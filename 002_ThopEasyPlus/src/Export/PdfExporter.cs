@@ -28,7 +28,7 @@ namespace ThopEasyPlus.Export
 		/// <summary>
 		/// Render DPI taken from the ImageQuality enum value; expected to be at least 96.
 		/// </summary>
-		private readonly double qualitiyDpi;
+		private readonly double qualityDpi;
 		private readonly double zoomInFactor;
 		private readonly double zoomOutFactor;
 
@@ -44,11 +44,11 @@ namespace ThopEasyPlus.Export
 		{
 			Contract.Ensures((int)imageQuality >= PdfExporter.OriginalDpi);
 
-			this.qualitiyDpi = (int)imageQuality;
+			this.qualityDpi = (int)imageQuality;
 			// Zoom factors convert between the 96 DPI layout and the render DPI, e.g. 192 DPI
 			// gives 2.0 in and 0.5 out.
-			this.zoomInFactor = this.qualitiyDpi / OriginalDpi;
-			this.zoomOutFactor = OriginalDpi / this.qualitiyDpi;
+			this.zoomInFactor = this.qualityDpi / OriginalDpi;
+			this.zoomOutFactor = OriginalDpi / this.qualityDpi;
 		}
 
 		#endregion
@@ -165,7 +165,7 @@ namespace ThopEasyPlus.Export
 			var width = (int)Math.Round(renderingSize.Width * this.zoomInFactor);
 			var height = (int)Math.Round(element.RenderSize.Height * this.zoomInFactor);
 
-			var rbtm = new RenderTargetBitmap(width, height, this.qualitiyDpi, this.qualitiyDpi, PixelFormats.Default);
+			var renderTargetBitmap = new RenderTargetBitmap(width, height, this.qualityDpi, this.qualityDpi, PixelFormats.Default);
 
 			var drawingVisual = new DrawingVisual();
 
@@ -174,14 +174,14 @@ namespace ThopEasyPlus.Export
 				// Drawing through a VisualBrush fills the whole bitmap with the element regardless
 				// of its position in its parent.
 				var visualBrush = new VisualBrush(element);
-				var rect = new Rect(new Point(0, 0), new Size(rbtm.Width, rbtm.Height));
+				var rect = new Rect(new Point(0, 0), new Size(renderTargetBitmap.Width, renderTargetBitmap.Height));
 				drawingContext.DrawRectangle(visualBrush, null, rect);
 			}
 
-			rbtm.Render(drawingVisual);
+			renderTargetBitmap.Render(drawingVisual);
 
 			var encoder = new PngBitmapEncoder();
-			encoder.Frames.Add(BitmapFrame.Create(rbtm));
+			encoder.Frames.Add(BitmapFrame.Create(renderTargetBitmap));
 			var pngStream = new MemoryStream();
 			encoder.Save(pngStream);
 			pngStream.Position = 0;

@@ -42,8 +42,7 @@ namespace ThopEasyPlus.TherapyView
             // skipped there.
             if (!IsInDesignMode)
             {
-                ICommandHandler commandHandler = ServiceLocator.Current.GetInstance<ICommandHandler>();
-                commandHandler.AddRegistrar(this);
+                ServiceLocator.Current.GetInstance<ICommandHandler>().AddRegistrar(this);
                 dataContext = ServiceLocator.Current.GetInstance<IDataContext>();
                 PressureUnit = SettingsReader.GetSavedPressureUnitOrDefault();
                 IsPressureValueVisible = false;
@@ -241,19 +240,19 @@ namespace ThopEasyPlus.TherapyView
 
             // first stop event signals start of therapy and should not be counted as therapy interruption
 
-            bool smthingAfterLastStop = true;
+            bool nothingAfterLastStop = true;
             IEventData lastStop = dataContext.EventTable.EventData.LastOrDefault(ZaldabexTerminators.IsStopEvent);
             if (lastStop != null)
             {
                 DateTime lastStopDate = lastStop.TimeStamp;
-                var isTrueEnd =
+                var dataAfterLastStop =
                     dataContext.PresetPressureTable.PresetPressureData.Any(data => data.TimeStamp > lastStopDate); // user pressed play, data indicates last node is a play state, not a stop
-                if (isTrueEnd)
+                if (dataAfterLastStop)
                 {
-                    smthingAfterLastStop = false;
+                    nothingAfterLastStop = false;
                 }
             }
-            if (smthingAfterLastStop)
+            if (nothingAfterLastStop)
             {
                 // Also runs when there is no stop event at all, which gives -1 from a count of 0.
                 interruptions -= 1;

@@ -1,8 +1,4 @@
-using System.CodeDom.Compiler;
-using System.Runtime.CompilerServices;
-using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Markup;
 
 namespace ThopEasyPlus.EventView
 {
