@@ -38,7 +38,7 @@ namespace ThopEasyPlus.ComLibWrapper
             // cannot be resolved.
             if (!CanInvoke())
             {
-                return -1;
+                return (int)ErrorsComLib.CanNotInvokeDLLMethod;
             }
 
             // The native function fills the caller's header in place.

@@ -18,7 +18,7 @@ namespace ThopEasyPlus.ComLibWrapper
     {
       if (!CanInvoke())
       {
-        return -1;
+        return (int)ErrorsComLib.CanNotInvokeDLLMethod;
       }
 
       return GetProgress(ref current, ref total);

@@ -18,7 +18,7 @@ namespace ThopEasyPlus.ComLibWrapper
             // this from a native -1.
             if (!CanInvoke())
             {
-                return -1;
+                return (int)ErrorsComLib.CanNotInvokeDLLMethod;
             }
 
             return Initialize();

@@ -20,7 +20,7 @@ namespace ThopEasyPlus.ComLibWrapper
         {
             if (!CanInvoke())
             {
-                return -1;
+                return (int)ErrorsComLib.CanNotInvokeDLLMethod;
             }
             return InitializeLogger(configFile);
         }

@@ -19,7 +19,7 @@ namespace ThopEasyPlus.ComLibWrapper
     {
       if (!CanInvoke())
       {
-        return -1;
+        return (int)ErrorsComLib.CanNotInvokeDLLMethod;
       }
 
       return SetLoggerPath(loggerPath);

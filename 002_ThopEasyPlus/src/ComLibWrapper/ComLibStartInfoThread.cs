@@ -36,7 +36,7 @@ namespace ThopEasyPlus.ComLibWrapper
         {
             // A return of -1 means the native function was never called, so callers must treat it
             // as not started.
-            if (!this.CanInvoke()) return -1; // ComLib dll file not found
+            if (!this.CanInvoke()) return (int)ErrorsComLib.CanNotInvokeDLLMethod; // ComLib dll file not found
 
             return StartInfoThread(windowHandle, deviceName);
         }

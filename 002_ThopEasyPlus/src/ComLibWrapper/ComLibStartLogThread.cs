@@ -35,7 +35,7 @@ namespace ThopEasyPlus.ComLibWrapper
         {
             if (!CanInvoke())
             {
-                return -1;
+                return (int)ErrorsComLib.CanNotInvokeDLLMethod;
             }
             return StartLogThread(windowHandle, deviceName, appName, path);
         }

@@ -26,7 +26,7 @@ namespace ThopEasyPlus.ComLibWrapper
             // point cannot be invoked, matching the native failure code.
             if (!CanInvoke())
             {
-                return -1;
+                return (int)ErrorsComLib.CanNotInvokeDLLMethod;
             }
 
             return StartPurgeThread(windowHandle, deviceName);

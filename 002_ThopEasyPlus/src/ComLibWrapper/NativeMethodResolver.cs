@@ -23,9 +23,6 @@ namespace ThopEasyPlus.ComLibWrapper
         [DllImport("Kernel32.dll", EntryPoint = "GetProcAddress", SetLastError = true, CharSet = CharSet.Ansi)]
         private static extern UIntPtr GetProcAddressOrdinal(UIntPtr module, uint ordinalNumber);
 
-        [DllImport("kernel32.dll", SetLastError = true)]
-        private static extern int GetLastError();
-
         #endregion
 
         /// <summary>

@@ -151,13 +151,13 @@ namespace ThopEasyPlus.ComLibWrapper
         /// Reads up to length bytes as characters and stops at the first zero byte; without a zero,
         /// all bytes are used.
         /// </summary>
-        private unsafe string GetString(byte* pointerLanguage, int length)
+        private unsafe string GetString(byte* bytePointer, int length)
         {
             string returnString = string.Empty;
             bool terminated = false;
             for (int i = 0; i < length; i++)
             {
-                char c = Convert.ToChar(pointerLanguage[i]);
+                char c = Convert.ToChar(bytePointer[i]);
 
                 if (c == '\0')
                 {
@@ -189,7 +189,7 @@ namespace ThopEasyPlus.ComLibWrapper
             }
         }
 
-        public static bool CheckCrc(PumpInfoHeader thePump)
+        public static bool CheckCrc(PumpInfoHeader pumpInfoHeader)
         {
             return true;
         }

@@ -15,7 +15,7 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
         PumpType Pump { get; }
         void AddLogChunk(ZaldabexLogChunk logChunk);
         void AddValidationErrors(IList<IDictionary<System.Type, object>> validationErrors);
-        void AddValidationError(IDictionary<System.Type, object> validationErrors);
+        void AddValidationError(IDictionary<System.Type, object> validationError);
         LegacyFileHeader FileHeader { get; }
         PumpInfoHeader InfoHeader { get; set; }
         IList<IDictionary<System.Type, object>> Errors { get; }

@@ -16,7 +16,7 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
         List<ZaldabexLogChunk> LogContainer { get; }
         void AddLogChunk(ZaldabexLogChunk logChunk);
         void AddValidationErrors(IList<IDictionary<System.Type, object>> validationErrors);
-        void AddValidationError(IDictionary<System.Type, object> validationErrors);
+        void AddValidationError(IDictionary<System.Type, object> validationError);
         PumpType Pump { get; }
         UInt32 FileVersion { get; }
         int GetErrorCount();

@@ -39,10 +39,9 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
             InfoHeader = StructConverter.ReadStruct<PumpInfoHeader>(fs);
             
             //check file header crc            
-            LegacyFileHeader testHeader = FileHeader;
             // Only the legacy header CRC decides here. The pump info header is replaced with
             // placeholders when that check fails.
-            if (false == testHeader.CheckCrc())
+            if (false == FileHeader.CheckCrc())
             {
                 Log.Error("Crc Check of PumpFile LegacyHeader failed!");
 

@@ -45,14 +45,13 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
         /// <param name="theStruct">The struct to write.</param>
         public static void SaveStruct<T>(FileStream fs, T theStruct)
         {
-            Type structType = typeof(T);
             var buffer = new byte[Marshal.SizeOf(typeof(T))];
             GCHandle handle = GCHandle.Alloc(buffer, GCHandleType.Pinned);
             // Passing false skips freeing old contents, which is correct for a fresh zeroed
             // buffer.
             Marshal.StructureToPtr(theStruct, handle.AddrOfPinnedObject(), false);
             handle.Free();
-            fs.Write(buffer, 0, Marshal.SizeOf(structType));
+            fs.Write(buffer, 0, Marshal.SizeOf(typeof(T)));
         }
 
         public static byte[] SerializeMessage<T>(T msg) where T : struct
@@ -78,7 +77,6 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
         /// </summary>
         public static string ExtractString<T>(T theStruct, uint position, uint end) where T : struct
         {
-            string result = string.Empty;
             byte[] serializedMessage = StructConverter.SerializeMessage(theStruct);
             var extractedString = new StringBuilder();
             for (uint pos = position; pos < end; pos++)
@@ -92,14 +90,11 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
                 char c = (char)serializedMessage[pos];
                 extractedString.Append(c);
             }
-            result = extractedString.ToString();
-
-            return result;
+            return extractedString.ToString();
         }
 
         public static string GetString(EvntTxt eventTextPart)
         {
-            string result = string.Empty;
             byte[] serializedMessage = StructConverter.SerializeMessage(eventTextPart);
             var extractedString = new StringBuilder();
             // The text starts after the Ticks, Event, ErrorMessage and ErrorCode fields. This
@@ -117,9 +112,7 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
                 char c = (char)serializedMessage[pos];
                 extractedString.Append(c);
             }
-            result = extractedString.ToString();
-
-            return result;
+            return extractedString.ToString();
         }
 
         #endregion Methods

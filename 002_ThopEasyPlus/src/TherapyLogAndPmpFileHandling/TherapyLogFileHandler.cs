@@ -66,13 +66,13 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
             uint fileVersion = header.GetFileVersion();
             if (isCrcOkay == false)
             {
-                bool prodFlag = productName.Equals("ThopEasy");
+                bool isProductNameValid = productName.Equals("ThopEasy");
                 // Accepts 1100 up to 1999. A version of 2000 or more with a bad CRC counts as not
                 // matching here.
-                bool verFlag = (fileVersion >= 1100) && (fileVersion < 2000);  // versions prior to 2000 are valid
-                Log.DebugFormat("Header has a valid ProductName ({1}): {0}", prodFlag, productName);
-                Log.DebugFormat("Header has a valid Version ({1}): {0}", verFlag, fileVersion);
-                if (!prodFlag && !verFlag)
+                bool isVersionValid = (fileVersion >= 1100) && (fileVersion < 2000);  // versions prior to 2000 are valid
+                Log.DebugFormat("Header has a valid ProductName ({1}): {0}", isProductNameValid, productName);
+                Log.DebugFormat("Header has a valid Version ({1}): {0}", isVersionValid, fileVersion);
+                if (!isProductNameValid && !isVersionValid)
                 {
                     Log.Warn("LegacyHeader was not valid.");
                     result = false;
@@ -80,8 +80,8 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
             }
             else
             {
-                bool verFlag = fileVersion >= 2000;
-                if (verFlag)
+                bool isVersionValid = fileVersion >= 2000;
+                if (isVersionValid)
                 {
                     Log.Info("LegacyHeader Version is at least 2000.");
                     result = true;
@@ -100,18 +100,18 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
         /// A heuristic test. The header passes when at least 3 of the 4 field checks hold, so one
         /// corrupt field is tolerated.
         /// </summary>
-        private bool HasValidPumpInfoData(ThopEasyPlus.ComLibWrapper.PumpInfoHeader thePump)
+        private bool HasValidPumpInfoData(ThopEasyPlus.ComLibWrapper.PumpInfoHeader pumpInfoHeader)
         {
             var result = true;
-            var languageCheck = thePump.Language.Length <= 4;
-            var hwVersionCheck = thePump.HwVersion.StartsWith("200.");
+            var languageCheck = pumpInfoHeader.Language.Length <= 4;
+            var hwVersionCheck = pumpInfoHeader.HwVersion.StartsWith("200.");
 
             long serialNbr;
-            var serialNbrTest = long.TryParse(thePump.SerialNbr, out serialNbr);
+            var serialNbrTest = long.TryParse(pumpInfoHeader.SerialNbr, out serialNbr);
             // A serial that parses to zero or a negative number counts as invalid.
             var serialNbrParseTest = serialNbrTest && (serialNbr > 0);
 
-            var majFwVersionCheck = thePump.MajorFwVersion > 0;
+            var majFwVersionCheck = pumpInfoHeader.MajorFwVersion > 0;
             var dataAnalysis = new List<bool>
                                    {
                                        languageCheck,
@@ -148,7 +148,7 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
                 ITherapyLogFile therapyLogFile = null;
                 
                 // check file length
-                if (readFile.Length < (long)Math.Min(LegacyFileHeader.GetSize(), PumpInfoHeader.GetSize()))
+                if (readFile.Length < Math.Min(LegacyFileHeader.GetSize(), PumpInfoHeader.GetSize()))
                 {
                     throw new Exception(string.Format("The log file {0} is smaller than all possible formats.", filePath));
                 }
@@ -172,8 +172,8 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
                         if (applicationRunningMode == ApplicationRunningMode.ReleaseMode)
                         {
                             var userNotification = ServiceLocator.Current.GetInstance<IUserNotification>();
-                            var fileName = string.Format(TherapyLogFileHandlerRes.UnsupportedFileLoadWarning, filePath);
-                            userNotification.NotifyUser(fileName, TherapyLogFileHandlerRes.FileLoadWarningCaption,
+                            var warningMessage = string.Format(TherapyLogFileHandlerRes.UnsupportedFileLoadWarning, filePath);
+                            userNotification.NotifyUser(warningMessage, TherapyLogFileHandlerRes.FileLoadWarningCaption,
                                                         MessageBoxButton.OK, MessageBoxImage.Exclamation);
                         }
                         Log.Warn("This File ist most probably from Spe-Tool");                        
@@ -245,9 +245,8 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
                     }
                     therapyLogFile.SerialNumber = pumpHeader.SerialNbr;
                 }
-                var tmp = new ZaldabexLogChunk();
                 // Reads every whole chunk; a trailing part of a chunk is left unread.
-                while (readFile.Position <= (long)(readFile.Length - Marshal.SizeOf(tmp)))
+                while (readFile.Position <= readFile.Length - Marshal.SizeOf(typeof(ZaldabexLogChunk)))
                 {
                     var currentChunk = StructConverter.ReadStruct<ZaldabexLogChunk>(readFile);
                     therapyLogFile.AddLogChunk(currentChunk);
@@ -283,19 +282,18 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
                 // first chunk.
                 pumpFile = new PumpFile(readFile, ApplicationRunningMode);
 
-                var tmp = new ZaldabexLogChunk();
-                var chunkSize = Marshal.SizeOf(tmp);
+                var chunkSize = Marshal.SizeOf(typeof(ZaldabexLogChunk));
                 var rest = (readFile.Length - readFile.Position);
-                var num = (double)rest / chunkSize;
+                var chunkCount = (double)rest / chunkSize;
                 // The remaining length must be a whole number of chunks. For example, 3 chunks of
-                // 512 bytes leave a rest of 1536, which is allowed, while 1600 throws.
-                if (Math.Abs(num % 1d - 0) > 0.0001)
+                // 64 bytes leave a rest of 192, which is allowed, while 200 throws.
+                if (Math.Abs(chunkCount % 1d) > 0.0001)
                 {
                     throw new InvalidDataException(string.Format(
                         "Unexpected file size during the conversion of the pump file {0} to the log file {1}.",
                         sourcePath, targetPath));
                 }
-                for (var j = 0; j < num; j++)
+                for (var j = 0; j < chunkCount; j++)
                 {
                     var currentChunk = StructConverter.ReadStruct<ZaldabexLogChunk>(readFile);
                     pumpFile.AddLogChunk(currentChunk);
@@ -320,18 +318,18 @@ namespace ThopEasyPlus.TherapyLogAndPmpFileHandling
         public static void SaveLogFile(string targetPath, string fileName, IList<ZaldabexLogChunk> logData, PumpInfoHeader pumpInfoHeader)
         {
             fileName = Util.GetNextUniqueLogFileName(Path.Combine(targetPath, fileName));
-            var writeFile = Path.Combine(targetPath, fileName);
+            var filePath = Path.Combine(targetPath, fileName);
 
-            var myHeader = new LegacyFileHeader();
-            myHeader.SetProductName("ThopEasyPlus");
-            myHeader.SetFileVersion(2000);
+            var fileHeader = new LegacyFileHeader();
+            fileHeader.SetProductName("ThopEasyPlus");
+            fileHeader.SetFileVersion(2000);
 
             // CreateNew throws if the file already exists instead of overwriting it. The
             // unique-name step above is meant to prevent that.
-            using (var fs = new FileStream(writeFile, FileMode.CreateNew, FileAccess.Write))
+            using (var fs = new FileStream(filePath, FileMode.CreateNew, FileAccess.Write))
             {
                 // write header
-                StructConverter.SaveStruct(fs, myHeader);
+                StructConverter.SaveStruct(fs, fileHeader);
 
                 // write pumpInfo
                 StructConverter.SaveStruct(fs, pumpInfoHeader);
