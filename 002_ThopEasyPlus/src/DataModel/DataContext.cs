@@ -34,10 +34,6 @@ namespace ThopEasyPlus.DataModel
     {
         protected static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
-        private const uint LogASignature = 1095192396u;
-        private const uint LogDSignature = 1145524044u;
-        private const uint EventLogSignature = 1414420037u;
-
         private readonly ICommandHandler commandHandler;
         private readonly IUserNotification userNotification;
         private readonly ISaveAsDocumentCommand saveAsDocumentCommand;
@@ -69,7 +65,7 @@ namespace ThopEasyPlus.DataModel
             // just check for unknown errors while reading
             try
             {
-                var pathForLogfiles = SettingsReader.GetSavedTherapyLogDirectoryOrDefault();
+                SettingsReader.GetSavedTherapyLogDirectoryOrDefault();
             }
             catch (Exception e)
             {
@@ -140,9 +136,9 @@ namespace ThopEasyPlus.DataModel
                 {
                     fileVersionInformationRow = dataModel.FileVersionInformation.NewFileVersionInformationRow();
                     dataModel.FileVersionInformation.AddFileVersionInformationRow( fileVersionInformationRow );
-                    fileVersionInformationRow.ApplicationName = "ThopEasyPlus";
+                    fileVersionInformationRow.ApplicationName = Constants.ProgramNameInternal;
                     fileVersionInformationRow.ApplicationVersion = Help.VersionInfoProvider.ApplicationVersion;
-                    fileVersionInformationRow.DataModelVersion = "1.0.0";
+                    fileVersionInformationRow.DataModelVersion = Constants.DataModelVersion;
                     fileVersionInformationRow.PlatformVersion = Help.VersionInfoProvider.PlatformVersion;
                     fileVersionInformationRow.PlatformLanguage = Help.VersionInfoProvider.PlatformLanguage;
                     fileVersionInformationRow.ApplicationMode = ApplicationRunningMode.ToString();
@@ -165,8 +161,7 @@ namespace ThopEasyPlus.DataModel
         /// </summary>
         public TimeSpan UtcOffset
         {
-            get { var now = DateTime.Now;
-                  return TimeZoneInfo.Local.GetUtcOffset(now); }
+            get { return TimeZoneInfo.Local.GetUtcOffset(DateTime.Now); }
         }
 
         // Command handling
@@ -495,32 +490,32 @@ namespace ThopEasyPlus.DataModel
         public DateTime GetEarliestDate(bool ignoreEvents)
         {
             // If every checked table is empty, the result stays DateTime.MaxValue.
-            DateTime lastTimeStamp = DateTime.MaxValue;
+            DateTime earliestTimeStamp = DateTime.MaxValue;
 
             if (this.FlowTable.FlowData.Any())
             {
                 var flowTs = this.FlowTable.FlowData.Min(x => x.TimeStamp);
-                lastTimeStamp = flowTs < lastTimeStamp ? flowTs : lastTimeStamp;
+                earliestTimeStamp = flowTs < earliestTimeStamp ? flowTs : earliestTimeStamp;
             }
 
             if (this.FluidTable.FluidData.Any())
             {
                 var fluidTs = this.FluidTable.FluidData.Min(x => x.TimeStamp);
-                lastTimeStamp = fluidTs < lastTimeStamp ? fluidTs : lastTimeStamp;
+                earliestTimeStamp = fluidTs < earliestTimeStamp ? fluidTs : earliestTimeStamp;
             }
 
             if (this.MeasuredPressureTable.MeasuredPressureData.Any())
             {
                 var pressureTs = this.MeasuredPressureTable.MeasuredPressureData.Min(x => x.TimeStamp);
-                lastTimeStamp = pressureTs < lastTimeStamp ? pressureTs : lastTimeStamp;
+                earliestTimeStamp = pressureTs < earliestTimeStamp ? pressureTs : earliestTimeStamp;
             }
 
             if (this.EventTable.EventData.Any() && !ignoreEvents)
             {
                 var eventTs = this.EventTable.EventData.Min(x => x.TimeStamp);
-                lastTimeStamp = eventTs < lastTimeStamp ? eventTs : lastTimeStamp;
+                earliestTimeStamp = eventTs < earliestTimeStamp ? eventTs : earliestTimeStamp;
             }
-            return lastTimeStamp;
+            return earliestTimeStamp;
         }
 
         public void AcceptUnsavedChanges()
@@ -662,18 +657,18 @@ namespace ThopEasyPlus.DataModel
                         Log.DebugFormat("DataTable has already {1} values with Timestamp:0x{0:X} ", utcTime.Ticks, existingEventList.Count);
                     }
 
-                    if (logChunk.Header.Signature == LogASignature)
+                    if (logChunk.Header.Signature == (uint)ZaldabexLogChunk.SignatureThopazPlusLog)
                     {
                         // The duplicate check is keyed only on the flow table. A chunk whose local
                         // timestamp already has a flow row adds nothing to any of the four tables,
                         // so loading the same chunk again does not double the curves.
-                        List<IFlowData> flList = this.FlowTable.FlowData.Where(x => x.TimeStamp.Equals(time)).ToList();
-                        if ( flList.Count == 0 )
+                        List<IFlowData> existingFlowList = this.FlowTable.FlowData.Where(x => x.TimeStamp.Equals(time)).ToList();
+                        if ( existingFlowList.Count == 0 )
                         {
-                            IFlowData fD = this.FlowTable.CreateFlowData();
-                            fD.FlowData = logChunk.Data.LogAData.Flow.Avg;
-                            fD.TimeStamp = time;
-                            this.FlowTable.AddFlowData( fD );
+                            IFlowData flowData = this.FlowTable.CreateFlowData();
+                            flowData.FlowData = logChunk.Data.LogAData.Flow.Avg;
+                            flowData.TimeStamp = time;
+                            this.FlowTable.AddFlowData( flowData );
 
                             var prsData = this.PresetPressureTable.CreatePresetPressureData();
                             prsData.PressureData = logChunk.Data.LogAData.SetNegativePressure;
@@ -691,17 +686,17 @@ namespace ThopEasyPlus.DataModel
                             this.FluidTable.AddFluidData( fldData );
                         }
                     }
-                    else if (logChunk.Header.Signature == LogDSignature)
+                    else if (logChunk.Header.Signature == (uint)ZaldabexLogChunk.SignatureThopazLog)
                     {
                         // Same duplicate rule as the other branch: one flow timestamp admits one
                         // set of rows. This branch adds no fluid row.
-                        List<IFlowData> flList = this.FlowTable.FlowData.Where(x => x.TimeStamp.Equals(time)).ToList();
-                        if ( flList.Count == 0 )
+                        List<IFlowData> existingFlowList = this.FlowTable.FlowData.Where(x => x.TimeStamp.Equals(time)).ToList();
+                        if ( existingFlowList.Count == 0 )
                         {
-                            IFlowData fD = this.FlowTable.CreateFlowData();
-                            fD.FlowData = logChunk.Data.LogDData.Flow.Avg;
-                            fD.TimeStamp = time;
-                            this.FlowTable.AddFlowData( fD );
+                            IFlowData flowData = this.FlowTable.CreateFlowData();
+                            flowData.FlowData = logChunk.Data.LogDData.Flow.Avg;
+                            flowData.TimeStamp = time;
+                            this.FlowTable.AddFlowData( flowData );
 
                             var mPrsData = this.MeasuredPressureTable.CreateMeasuredPressureData();
                             mPrsData.PressureData = logChunk.Data.LogDData.NegativePressure.Avg;
@@ -714,7 +709,7 @@ namespace ThopEasyPlus.DataModel
                             this.PresetPressureTable.AddPresetPressureData( prsData );
                         }
                     }
-                    else if (logChunk.Header.Signature == EventLogSignature)
+                    else if (logChunk.Header.Signature == (uint)ZaldabexLogChunk.SignatureEventPart)
                     {
                         var eventData = this.EventTable.CreateEventData();
                         // The event code starts as the chunk's error code. Start, stop and set
@@ -746,7 +741,7 @@ namespace ThopEasyPlus.DataModel
             // warning handling
             int mpdCount = MeasuredPressureTable.MeasuredPressureData.Count();
             // Too few pressure points are only logged. Loading still succeeds.
-            if ( mpdCount < 5 )
+            if ( mpdCount < Constants.MinimumMeasuredPressurePoints )
             {
                 Log.ErrorFormat( "{0} MeasuredPressureData points are too few to display!", mpdCount );
             }
@@ -875,7 +870,7 @@ namespace ThopEasyPlus.DataModel
                         var therapyLogFile = therapyLogFileHandler.Load(filePath, ApplicationRunningMode);
                         // More than 20 validation errors only produce a warning. The file is still
                         // loaded.
-                        if (therapyLogFile.GetErrorCount() > 20)
+                        if (therapyLogFile.GetErrorCount() > Constants.MaximumTherapyLogFileErrors)
                         {
                             Log.WarnFormat("File with {0} validation errors.", therapyLogFile.GetErrorCount());
                             userNotification.NotifyUser(DataContextRes.BrokenFileMessage,
@@ -905,14 +900,14 @@ namespace ThopEasyPlus.DataModel
                                 // hold.
                                 System.Text.StringBuilder date = new System.Text.StringBuilder(1024);
                                 Int32 gender = new Int32();
-                                System.Text.StringBuilder unit = new System.Text.StringBuilder(4096);
+                                System.Text.StringBuilder info = new System.Text.StringBuilder(4096);
                                 System.Text.StringBuilder nameLast = new System.Text.StringBuilder(1024);
                                 System.Text.StringBuilder nameFirst = new System.Text.StringBuilder(1024);
                                 System.Text.StringBuilder unusedField = new System.Text.StringBuilder(1024);
                                 System.Text.StringBuilder serialNumber = new System.Text.StringBuilder(1024);
                                 System.Text.StringBuilder therapyNumber = new System.Text.StringBuilder(1024);
                                 Int32 logEntries = new Int32();
-                                var getTherapyDataResult = getTherapyData.Invoke(date, ref gender, unit, nameLast, nameFirst,
+                                var getTherapyDataResult = getTherapyData.Invoke(date, ref gender, info, nameLast, nameFirst,
                                                                                unusedField, serialNumber, therapyNumber,
                                                                                ref logEntries);
                                 if (getTherapyDataResult == 0)
@@ -920,7 +915,7 @@ namespace ThopEasyPlus.DataModel
                                     var thpTherapyData = this.TherapyTable.CreateTherapy();
                                     thpTherapyData.FirstName = nameFirst.ToString();
                                     thpTherapyData.LastName = nameLast.ToString();
-                                    thpTherapyData.Remarks = unit.ToString();
+                                    thpTherapyData.Remarks = info.ToString();
                                     thpTherapyData.SerialNumber = serialNumber.ToString();
                                     thpTherapyData.Date = date.ToString();
                                     // A gender value of 1 maps to male. Any other value maps to
@@ -986,7 +981,7 @@ namespace ThopEasyPlus.DataModel
                           Log.DebugFormat("PlatformVersion: {0}", FileVersionInformationData.PlatformVersion);
                           // Any data model version other than "1.0.0" shows the broken-file
                           // warning, but the loaded data is kept.
-                          if (FileVersionInformationData.DataModelVersion != "1.0.0")
+                          if (FileVersionInformationData.DataModelVersion != Constants.DataModelVersion)
                           {
                             userNotification.NotifyUser(DataContextRes.BrokenFileMessage,
                             DataContextRes.BrokenFileCaption,
@@ -1009,9 +1004,8 @@ namespace ThopEasyPlus.DataModel
             }
             catch (Exception ex)
             {
-                string loadFileExcpetion = DataContextRes.FileNotLoadMessage;
                 // The resource format receives the file path as {0} and the exception as {1}.
-                var exceptionMsgBoxcontent = string.Format(loadFileExcpetion, filePath, ex);
+                var exceptionMsgBoxcontent = string.Format(DataContextRes.FileNotLoadMessage, filePath, ex);
                 Log.Error(exceptionMsgBoxcontent);
                 userNotification.NotifyUser(
                  exceptionMsgBoxcontent,

@@ -89,18 +89,18 @@ namespace ThopEasyPlus.Utilities
                 const string numberPattern = @"(\((?<number>\d*)\))*";
                 string optionalEnumerationOnDuplication = string.Format("{0}_{1}{2}.log", extractedSerial, extractedTherapy,
                                                                         numberPattern);
-                var regex2 = new Regex(optionalEnumerationOnDuplication);
+                var duplicateNameRegex = new Regex(optionalEnumerationOnDuplication);
                 // The pattern is unanchored and is tested against full paths, so any path
                 // containing the base name matches. The existing file itself always matches, which
                 // keeps the list from being empty, so Max() and Last() do not throw.
-                List<string> matchingFiles = Directory.GetFiles(directory).Where(path => regex2.IsMatch(path)).ToList();
+                List<string> matchingFiles = Directory.GetFiles(directory).Where(path => duplicateNameRegex.IsMatch(path)).ToList();
                 matchingFiles.ForEach(path => Log.DebugFormat("Matched: {0}", path));
-                int nextNumber = matchingFiles.Select(path => regex2.Match(path).Groups["number"].Value)
+                int nextNumber = matchingFiles.Select(path => duplicateNameRegex.Match(path).Groups["number"].Value)
                                               .Max(number => number.Length == 0 ? 0 : int.Parse(number)) + 1;
                 string newNameEnumerated = string.Format("{0}_{1}({2}).log", extractedSerial, extractedTherapy,
                                                          nextNumber);
-                string lastName = matchingFiles.Last();
-                Log.DebugFormat("The last matching file was: {0}", lastName);
+                string lastMatchingFile = matchingFiles.Last();
+                Log.DebugFormat("The last matching file was: {0}", lastMatchingFile);
                 Log.DebugFormat("The new name: {0}", newNameEnumerated);
                 return newNameEnumerated; // result of conflict resolution.
             }

@@ -10,9 +10,9 @@ namespace ThopEasyPlus.WpfHelpers
             Cursor grabbingHandCursor;
 
             // try to load from directory
-            if (File.Exists(@"Resources/Cursor/GrabbingHand.cur"))
+            if (File.Exists(Constants.GrabbingHandUrl))
             {
-                string fullPath = Path.GetFullPath(@"Resources/Cursor/GrabbingHand.cur");
+                string fullPath = Path.GetFullPath(Constants.GrabbingHandUrl);
                 grabbingHandCursor = new Cursor(fullPath);
             }
             else

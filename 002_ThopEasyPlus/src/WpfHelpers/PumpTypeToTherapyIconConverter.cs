@@ -21,13 +21,13 @@ namespace ThopEasyPlus.WpfHelpers
         {
             // A direct cast: a null value or a non-PumpType value throws here instead of falling
             // back to a default icon.
-            PumpType pumpTypeMessage = (PumpType)value;
+            PumpType pumpType = (PumpType)value;
             System.Windows.Media.Imaging.BitmapSource source = null;
 
             System.Drawing.Bitmap bmp;
 
             // Every pump type other than Thopaz gets the ThpxPng icon.
-            if (pumpTypeMessage == PumpType.Thopaz)
+            if (pumpType == PumpType.Thopaz)
                 bmp = ThopEasyPlusRes.MainWindowRes.ThpPng;
             else
                 bmp = ThopEasyPlusRes.MainWindowRes.ThpxPng;
