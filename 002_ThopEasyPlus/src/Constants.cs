@@ -131,10 +131,9 @@ namespace ThopEasyPlus
         /// </summary>
         public static readonly TimeSpan LargestZoomRangeInDays = new TimeSpan(100, 0, 0, 0); // 100 days
         /// <summary>
-        /// This is the zoom-in limit, one day; the spelling matches DateTimeAxisZoomRange's
-        /// property.
+        /// This is the zoom-in limit, one day.
         /// </summary>
-        public static readonly TimeSpan SmallesZoomRangeInDays = new TimeSpan(1, 0, 0, 0); // 1 day
+        public static readonly TimeSpan SmallestZoomRangeInDays = new TimeSpan(1, 0, 0, 0); // 1 day
         public const PressureUnit DefaultPressureUnit = PressureUnit.KiloPascal;
         public const int ZipCompressionLevel = 6;
 

@@ -17,7 +17,7 @@ namespace ThopEasyPlus.GraphView
         public DateTimeAxisZoomRange(DateTimeAxis axis, TimeSpan zoomInLimit, TimeSpan zoomOutLimit)
         {
             Axis = axis;
-            SmallesZoomRangeInDays = zoomInLimit;
+            SmallestZoomRangeInDays = zoomInLimit;
             LargestZoomRangeInDays = zoomOutLimit;
             // These bounds are precomputed once, so range checks never need to build a DateTime
             // that might throw.
@@ -27,7 +27,7 @@ namespace ThopEasyPlus.GraphView
         }
 
         public DateTimeAxis Axis { get; set;}
-        public TimeSpan SmallesZoomRangeInDays { get; set; }
+        public TimeSpan SmallestZoomRangeInDays { get; set; }
         public TimeSpan LargestZoomRangeInDays { get; set; }
 
         /// <summary>

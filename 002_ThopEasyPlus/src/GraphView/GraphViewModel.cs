@@ -58,8 +58,8 @@ namespace ThopEasyPlus.GraphView
         ICommandPostPerformRegistrar<MainWindowLoadedCommandData>,
         ISelectionSetSelectedObject<IEventData>
     {
-        private const double ThinLineThikness = 1.0;
-        private const double ThickLineThikness = 2.0;
+        private const double ThinLineThickness = 1.0;
+        private const double ThickLineThickness = 2.0;
 
         protected static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
@@ -111,7 +111,7 @@ namespace ThopEasyPlus.GraphView
             this.dateTimeAxis = new DateTimeAxis { Position = AxisPosition.Bottom, IntervalType = DateTimeIntervalType.Auto };
             
             this.Title = GraphViewRes.GraphViewPanelTitle;
-            this.ContentId = "GraphView";
+            this.ContentId = Constants.GraphViewContentId;
 
             if (!this.IsInDesignMode)
             {
@@ -133,9 +133,9 @@ namespace ThopEasyPlus.GraphView
 
             this.pressureUnit = SettingsReader.GetSavedPressureUnitOrDefault();
 
-            this.absoluteMeasuredPressureAxisMaximum = 10.0;
-            this.absoluteFlowAxisMaximum = 10000.0;
-            this.absoluteFluidAxisMaximum = 10000.0;
+            this.absoluteMeasuredPressureAxisMaximum = Constants.PressureSliderDefaultMaxValueInKPa;
+            this.absoluteFlowAxisMaximum = Constants.FlowSliderDefaultMaxValue;
+            this.absoluteFluidAxisMaximum = Constants.FluidSliderDefaultMaxValue;
 
             this.pressureSliderMaxValue = this.absoluteMeasuredPressureAxisMaximum;
             this.flowSliderMaxValue = this.absoluteFlowAxisMaximum;
@@ -144,33 +144,33 @@ namespace ThopEasyPlus.GraphView
             this.dateTimeAxis.Angle = -30.0;
             this.dateTimeAxis.AxisTickToLabelDistance = 20.0;
             this.dateTimeAxis.StringFormat = "dd.MM. HH:mm";
-            this.dateTimeAxis.MajorGridlineColor = OxyColor.FromUInt32(0xFF808080);
+            this.dateTimeAxis.MajorGridlineColor = OxyColor.FromUInt32(Constants.TimeGridColor);
             this.dateTimeAxis.MajorGridlineStyle = LineStyle.Solid;
             this.dateTimeAxis.MaximumPadding = 0.01;
             this.dateTimeAxis.MinimumPadding = 0.01;
 
             this.linearAxisMlMin = new LinearAxis { Position = AxisPosition.Right };
-            this.linearAxisMlMin.MajorGridlineColor = OxyColor.FromUInt32(0xFF337DFF);
+            this.linearAxisMlMin.MajorGridlineColor = OxyColor.FromUInt32(Constants.FlowGridColor);
             this.linearAxisMlMin.MajorGridlineStyle = LineStyle.Solid;
             this.linearAxisMlMin.MinorTickSize = 0;
             this.linearAxisMlMin.Minimum = 0;
             this.linearAxisMlMin.Title = GraphViewRes.AxisFlowTitle;
             this.linearAxisMlMin.Unit = GraphViewRes.AxisFlowUnit;
-            this.linearAxisMlMin.Key = "FlowAxisKey";
+            this.linearAxisMlMin.Key = Constants.FlowAxisKey;
             this.linearAxisMlMin.PositionTier = 0;
 
             this.linearAxisMl = new LinearAxis { Position = AxisPosition.Right };
-            this.linearAxisMl.MajorGridlineColor = OxyColor.FromUInt32(0x88FFA500);
+            this.linearAxisMl.MajorGridlineColor = OxyColor.FromUInt32(Constants.FluidGridColor);
             this.linearAxisMl.MajorGridlineStyle = LineStyle.Solid;
             this.linearAxisMl.MinorTickSize = 0;
             this.linearAxisMl.Minimum = 0;
             this.linearAxisMl.Title = GraphViewRes.AxisFluidTitle;
             this.linearAxisMl.Unit = GraphViewRes.AxisFluidUnit;
-            this.linearAxisMl.Key = "FluidAxisKey";
+            this.linearAxisMl.Key = Constants.FluidAxisKey;
             this.linearAxisMl.PositionTier = 1;
 
             this.linearAxisPressure = new LinearAxis { Position = AxisPosition.Left };
-            this.linearAxisPressure.MajorGridlineColor = OxyColor.FromUInt32(0x88D3D3D3);
+            this.linearAxisPressure.MajorGridlineColor = OxyColor.FromUInt32(Constants.PressureGridColor);
             this.linearAxisPressure.MajorGridlineStyle = LineStyle.Solid;
             this.linearAxisPressure.MinorTickSize = 0;
             this.linearAxisPressure.Minimum = 0;
@@ -178,27 +178,27 @@ namespace ThopEasyPlus.GraphView
             this.linearAxisPressure.Unit =
                 this.pressureUnitToUnitSymbolConverter.Convert(
                     this.pressureUnit);
-            this.linearAxisPressure.Key = "PressureAxisKey";
+            this.linearAxisPressure.Key = Constants.PressureAxisKey;
 
-            this.areaSeriesSetPressure.Color = OxyColor.FromUInt32(0x88D3D3D3);
-            this.areaSeriesSetPressure.Fill = OxyColor.FromUInt32(0x88D3D3D3);
-            this.areaSeriesSetPressure.YAxisKey = "PressureAxisKey";
+            this.areaSeriesSetPressure.Color = OxyColor.FromUInt32(Constants.PressureFillColor);
+            this.areaSeriesSetPressure.Fill = OxyColor.FromUInt32(Constants.PressureFillColor);
+            this.areaSeriesSetPressure.YAxisKey = Constants.PressureAxisKey;
 
-            this.lineSeriesFluid.YAxisKey = "FluidAxisKey";
-            this.lineSeriesFluid.Color = OxyColor.FromUInt32(0xFFFFA500);
-            this.lineSeriesFluid.StrokeThickness = ThickLineThikness;
+            this.lineSeriesFluid.YAxisKey = Constants.FluidAxisKey;
+            this.lineSeriesFluid.Color = OxyColor.FromUInt32(Constants.FluidLineColor);
+            this.lineSeriesFluid.StrokeThickness = ThickLineThickness;
 
-            this.lineSeriesFlow.YAxisKey = "FlowAxisKey";
-            this.lineSeriesFlow.Color = OxyColor.FromUInt32(0xFF0000FF);
-            this.lineSeriesFlow.StrokeThickness = ThinLineThikness;
+            this.lineSeriesFlow.YAxisKey = Constants.FlowAxisKey;
+            this.lineSeriesFlow.Color = OxyColor.FromUInt32(Constants.FlowLineColor);
+            this.lineSeriesFlow.StrokeThickness = ThinLineThickness;
 
-            this.lineSeriesMeasuredPressure.YAxisKey = "PressureAxisKey";
-            this.lineSeriesMeasuredPressure.Color = OxyColor.FromUInt32(0xFF808080);
-            this.lineSeriesMeasuredPressure.StrokeThickness = ThinLineThikness;
+            this.lineSeriesMeasuredPressure.YAxisKey = Constants.PressureAxisKey;
+            this.lineSeriesMeasuredPressure.Color = OxyColor.FromUInt32(Constants.PressureLineColor);
+            this.lineSeriesMeasuredPressure.StrokeThickness = ThinLineThickness;
 
             this.lineAnnotation = new LineAnnotation();
 
-            this.lineAnnotation.StrokeThickness = ThickLineThikness;
+            this.lineAnnotation.StrokeThickness = ThickLineThickness;
             this.lineAnnotation.Type = LineAnnotationType.Vertical;
             this.lineAnnotation.Layer = AnnotationLayer.AboveSeries;
 
@@ -237,7 +237,7 @@ namespace ThopEasyPlus.GraphView
                 gvm => gvm.FluidSliderThumbValue,
                 gvm => gvm.FluidSliderMaxValue,
                 this.absoluteFluidAxisMaximum,
-                100.0);
+                Constants.FluidSliderMinValue);
 
             this.flowSliderSettings = new SliderSettings(
                 this.linearAxisMlMin,
@@ -245,10 +245,10 @@ namespace ThopEasyPlus.GraphView
                 gvm => gvm.FlowSliderThumbValue,
                 gvm => gvm.FlowSliderMaxValue,
                 this.absoluteFlowAxisMaximum,
-                100.0);
+                Constants.FlowSliderMinValue);
 
-            this.originalPressureSliderMinRangeLimit = 1.0;
-            this.originalPressureSliderMaxRangeLimit = 10.0;
+            this.originalPressureSliderMinRangeLimit = Constants.PressureSliderMinValueInKPa;
+            this.originalPressureSliderMaxRangeLimit = Constants.PressureSliderDefaultMaxValueInKPa;
 
             this.pressureSliderSettings = new SliderSettings(
                 this.linearAxisPressure,
@@ -260,7 +260,7 @@ namespace ThopEasyPlus.GraphView
 
             // Limits how far the date axis may be zoomed in or out; SetAxisMaximaOnInitialValues
             // later fits these limits to the loaded data.
-            this.dateTimeAxisZoomRange = new DateTimeAxisZoomRange(this.dateTimeAxis, Constants.SmallesZoomRangeInDays, Constants.LargestZoomRangeInDays);
+            this.dateTimeAxisZoomRange = new DateTimeAxisZoomRange(this.dateTimeAxis, Constants.SmallestZoomRangeInDays, Constants.LargestZoomRangeInDays);
 
             this.widgetList = new List<IWidget>();
             this.widgetList.Add(new ScrollWheelWidget(this.dateTimeAxis));
@@ -341,7 +341,7 @@ namespace ThopEasyPlus.GraphView
         {
             get
             {
-                return new SolidColorBrush(Util.Uint32ToColor(0x88D3D3D3));
+                return new SolidColorBrush(Util.Uint32ToColor(Constants.PressureGridColor));
             }
         }
 
@@ -380,8 +380,7 @@ namespace ThopEasyPlus.GraphView
         {
             get
             {
-                Color color = Util.Uint32ToColor(0xFF337DFF);
-                return new SolidColorBrush(color);
+                return new SolidColorBrush(Util.Uint32ToColor(Constants.FlowGridColor));
             }
         }
 
@@ -418,7 +417,7 @@ namespace ThopEasyPlus.GraphView
         {
             get
             {
-                return new SolidColorBrush(Util.Uint32ToColor(0x88FFA500));
+                return new SolidColorBrush(Util.Uint32ToColor(Constants.FluidGridColor));
             }
         }
 
@@ -465,11 +464,9 @@ namespace ThopEasyPlus.GraphView
 
             set
             {
-                double x = DateTimeAxis.ToDouble(value);
+                this.lineAnnotation.X = DateTimeAxis.ToDouble(value);
 
-                this.lineAnnotation.X = x;
-
-                IEventData newSelectedEvent = this.GetClosesEventToTrackingLine();
+                IEventData newSelectedEvent = this.GetClosestEventToTrackingLine();
                 // The nearest event is selected and then the exact line time is published as a
                 // MeasurementTime, so listeners get both.
                 this.selectionHandler.SetSelectedObject(this, newSelectedEvent);
@@ -719,11 +716,11 @@ namespace ThopEasyPlus.GraphView
             // Only the non-selectable event marker lines are removed; the selectable tracking line
             // stays. ToList copies the markers first so the annotation collection is not changed
             // while it is being enumerated.
-            IEnumerable<Annotation> trackingAnnotations = this.plotModel.Annotations.Where(line => !line.Selectable).ToList();
+            IEnumerable<Annotation> eventMarkerAnnotations = this.plotModel.Annotations.Where(line => !line.Selectable).ToList();
 
-            foreach (Annotation trackingAnnotation in trackingAnnotations)
+            foreach (Annotation eventMarkerAnnotation in eventMarkerAnnotations)
             {
-                this.plotModel.Annotations.Remove(trackingAnnotation);
+                this.plotModel.Annotations.Remove(eventMarkerAnnotation);
             }
         }
 
@@ -782,7 +779,7 @@ namespace ThopEasyPlus.GraphView
                 // The date axis is zoomed out around its center first; if that shows more than the
                 // whole data range, it is zoomed back in to exactly the data range. When there is
                 // no data, a range of 100 axis units is used instead.
-                this.dateTimeAxis.ZoomAtCenter(0.8);
+                this.dateTimeAxis.ZoomAtCenter(Constants.ZoomFactorX);
 
                 double dateTimeAxisDataRange;
                 if (double.IsNaN(this.dateTimeAxis.DataMaximum) || double.IsNaN(this.dateTimeAxis.DataMinimum))
@@ -807,22 +804,22 @@ namespace ThopEasyPlus.GraphView
                 // Dividing by 0.6 widens each Y range by about 67 percent per zoom-out step, for
                 // example a 6 kPa maximum becomes 10; the result is capped at the absolute maximum
                 // found for the data, converted into the current unit.
-                double pressureSliderThumbvalue = this.PressureSliderThumbValue / 0.6;
-                if (pressureSliderThumbvalue > maxMeasuredPressure)
+                double pressureSliderThumbValue = this.PressureSliderThumbValue / Constants.ZoomFactorY;
+                if (pressureSliderThumbValue > maxMeasuredPressure)
                 {
-                    pressureSliderThumbvalue = maxMeasuredPressure;
+                    pressureSliderThumbValue = maxMeasuredPressure;
                 }
 
                 // The slider maximum is raised first so the new thumb value never sits beyond the
                 // slider's range.
-                if (pressureSliderThumbvalue > this.PressureSliderMaxValue)
+                if (pressureSliderThumbValue > this.PressureSliderMaxValue)
                 {
-                    this.PressureSliderMaxValue = pressureSliderThumbvalue;
+                    this.PressureSliderMaxValue = pressureSliderThumbValue;
                 }
 
-                this.PressureSliderThumbValue = pressureSliderThumbvalue;
+                this.PressureSliderThumbValue = pressureSliderThumbValue;
 
-                double flowSliderThumbValue = this.FlowSliderThumbValue / 0.6;
+                double flowSliderThumbValue = this.FlowSliderThumbValue / Constants.ZoomFactorY;
                 if (flowSliderThumbValue > this.absoluteFlowAxisMaximum)
                 {
                     flowSliderThumbValue = this.absoluteFlowAxisMaximum;
@@ -835,7 +832,7 @@ namespace ThopEasyPlus.GraphView
 
                 this.FlowSliderThumbValue = flowSliderThumbValue;
 
-                double fluidSliderThumbValue = this.FluidSliderThumbValue / 0.6;
+                double fluidSliderThumbValue = this.FluidSliderThumbValue / Constants.ZoomFactorY;
                 if (fluidSliderThumbValue > this.absoluteFluidAxisMaximum)
                 {
                     fluidSliderThumbValue = this.absoluteFluidAxisMaximum;
@@ -870,7 +867,7 @@ namespace ThopEasyPlus.GraphView
                     double middleOfAxis = this.dateTimeAxis.ActualMinimum + axisDateTimeRange / 2.0;
                     this.lineAnnotation.X = middleOfAxis;
 
-                    IEventData newSelectedEvent = this.GetClosesEventToTrackingLine();
+                    IEventData newSelectedEvent = this.GetClosestEventToTrackingLine();
                     this.selectionHandler.SetSelectedObject(this, newSelectedEvent);
 
                     // Set it a second time because the event change above, can move the annotation away.
@@ -1376,7 +1373,7 @@ namespace ThopEasyPlus.GraphView
             this.lineAnnotation.X = this.lineAnnotation.InverseTransform(oxyMouseEventArgs.Position).X;
             this.plotModel.InvalidatePlot(false);
 
-            IEventData newSelectedEvent = this.GetClosesEventToTrackingLine();
+            IEventData newSelectedEvent = this.GetClosestEventToTrackingLine();
             this.selectionHandler.SetSelectedObject(this, newSelectedEvent);
 
             DateTime lineDate = DateTimeAxis.ToDateTime(this.lineAnnotation.X);
@@ -1407,7 +1404,7 @@ namespace ThopEasyPlus.GraphView
         /// Does a linear scan of all events for the smallest absolute time difference; a tie keeps
         /// the earlier entry in table order, and an empty table gives null.
         /// </summary>
-        private IEventData GetClosesEventToTrackingLine()
+        private IEventData GetClosestEventToTrackingLine()
         {
             IEventData closestEvent = null;
             DateTime trackingLineDate = DateTimeAxis.ToDateTime(this.lineAnnotation.X);
@@ -1433,11 +1430,11 @@ namespace ThopEasyPlus.GraphView
             // Event code 511 is drawn as a thin black vertical line; Selectable false sets these
             // lines apart from the tracking line, and OnTableCleared(IEventTable) relies on that
             // when it removes them.
-            foreach (IEventData eventData in this.dataContext.EventTable.EventData.Where(eData => eData.EventCode == 511))
+            foreach (IEventData eventData in this.dataContext.EventTable.EventData.Where(eData => eData.EventCode == (int)EventCode.CanisterChanged))
             {
                 var lineAnnotation = new LineAnnotation
                     {
-                        StrokeThickness = ThinLineThikness,
+                        StrokeThickness = ThinLineThickness,
                         Type = LineAnnotationType.Vertical,
                         LineStyle = LineStyle.Solid,
                         Color = OxyColors.Black,
@@ -1524,8 +1521,8 @@ namespace ThopEasyPlus.GraphView
             this.PressureSliderMaxValue = pressureSliderValue;
             this.PressureSliderThumbValue = pressureSliderValue;
 
-            double minPressureSliderKpa = this.kiloPascalToPressureUnitConverter.Convert(1.0, this.pressureUnit);
-            this.PressureSliderMinValue = minPressureSliderKpa;
+            double minPressureSliderValue = this.kiloPascalToPressureUnitConverter.Convert(Constants.PressureSliderMinValueInKPa, this.pressureUnit);
+            this.PressureSliderMinValue = minPressureSliderValue;
 
             if (recalculateAxisMaxima && !this.dataContext.FlowTable.IsEmpty())
             {
@@ -1536,7 +1533,7 @@ namespace ThopEasyPlus.GraphView
             this.flowSliderSettings.MaxRangeLimit = this.absoluteFlowAxisMaximum;
             // The slider minimum is 100, or the whole maximum when that is smaller, so the minimum
             // never exceeds the maximum.
-            this.flowSliderSettings.MinRangeLimit = this.absoluteFlowAxisMaximum < 100.0 ? this.absoluteFlowAxisMaximum : 100.0;
+            this.flowSliderSettings.MinRangeLimit = this.absoluteFlowAxisMaximum < Constants.FlowSliderMinValue ? this.absoluteFlowAxisMaximum : Constants.FlowSliderMinValue;
             this.RaisePropertyChanged(() => this.FlowSliderMinValue);
 
             this.FlowSliderMaxValue = this.absoluteFlowAxisMaximum;
@@ -1549,7 +1546,7 @@ namespace ThopEasyPlus.GraphView
             }
 
             this.fluidSliderSettings.MaxRangeLimit = this.absoluteFluidAxisMaximum;
-            this.fluidSliderSettings.MinRangeLimit = this.absoluteFluidAxisMaximum < 100.0 ? this.absoluteFluidAxisMaximum : 100.0;
+            this.fluidSliderSettings.MinRangeLimit = this.absoluteFluidAxisMaximum < Constants.FluidSliderMinValue ? this.absoluteFluidAxisMaximum : Constants.FluidSliderMinValue;
             this.RaisePropertyChanged(() => this.FluidSliderMinValue);
 
             this.FluidSliderMaxValue = this.absoluteFluidAxisMaximum;
@@ -1585,17 +1582,17 @@ namespace ThopEasyPlus.GraphView
                 long ticks = (long)(largestZoomRangeInDays.Ticks * (1 + this.dateTimeAxis.MaximumPadding));
                 this.dateTimeAxisZoomRange.LargestZoomRangeInDays = new TimeSpan(ticks);
 
-                TimeSpan smallestZoomRangeInDays = Constants.SmallesZoomRangeInDays;
+                TimeSpan smallestZoomRangeInDays = Constants.SmallestZoomRangeInDays;
 
                 // For data shorter than the default smallest zoom range, the smallest range
                 // shrinks to the data span so the whole recording can still fill the screen.
-                if (therapyDataTimeSpan < Constants.SmallesZoomRangeInDays && therapyDataTimeSpan != TimeSpan.Zero)
+                if (therapyDataTimeSpan < Constants.SmallestZoomRangeInDays && therapyDataTimeSpan != TimeSpan.Zero)
                 {
                     smallestZoomRangeInDays = therapyDataTimeSpan;
                 }
 
                 ticks = (long)(smallestZoomRangeInDays.Ticks * (1 + this.dateTimeAxis.MaximumPadding));
-                this.dateTimeAxisZoomRange.SmallesZoomRangeInDays = new TimeSpan(ticks);
+                this.dateTimeAxisZoomRange.SmallestZoomRangeInDays = new TimeSpan(ticks);
             }
             
             this.dateTimeAxis.Reset();
@@ -1603,24 +1600,24 @@ namespace ThopEasyPlus.GraphView
 
         private void SetAxisMaximaOnDefaultValues()
         {
-            double pressureSliderKpa = this.kiloPascalToPressureUnitConverter.Convert(10.0, this.pressureUnit);
-            this.pressureSliderSettings.MaxRangeLimit = pressureSliderKpa;
-            this.PressureSliderMaxValue = pressureSliderKpa;
-            this.PressureSliderThumbValue = pressureSliderKpa;
-            this.absoluteMeasuredPressureAxisMaximum = 10.0;
+            double pressureSliderValue = this.kiloPascalToPressureUnitConverter.Convert(Constants.PressureSliderDefaultMaxValueInKPa, this.pressureUnit);
+            this.pressureSliderSettings.MaxRangeLimit = pressureSliderValue;
+            this.PressureSliderMaxValue = pressureSliderValue;
+            this.PressureSliderThumbValue = pressureSliderValue;
+            this.absoluteMeasuredPressureAxisMaximum = Constants.PressureSliderDefaultMaxValueInKPa;
 
-            double minPressureSliderKpa = this.kiloPascalToPressureUnitConverter.Convert(1.0, this.pressureUnit);
-            this.PressureSliderMinValue = minPressureSliderKpa;
+            double minPressureSliderValue = this.kiloPascalToPressureUnitConverter.Convert(Constants.PressureSliderMinValueInKPa, this.pressureUnit);
+            this.PressureSliderMinValue = minPressureSliderValue;
 
-            this.flowSliderSettings.MaxRangeLimit = 10000.0;
-            this.FlowSliderMaxValue = 10000.0;
-            this.FlowSliderThumbValue = 10000.0;
-            this.absoluteFlowAxisMaximum = 10000.0;
+            this.flowSliderSettings.MaxRangeLimit = Constants.FlowSliderDefaultMaxValue;
+            this.FlowSliderMaxValue = Constants.FlowSliderDefaultMaxValue;
+            this.FlowSliderThumbValue = Constants.FlowSliderDefaultMaxValue;
+            this.absoluteFlowAxisMaximum = Constants.FlowSliderDefaultMaxValue;
 
-            this.fluidSliderSettings.MaxRangeLimit = 10000.0;
-            this.FluidSliderMaxValue = 10000.0;
-            this.FluidSliderThumbValue = 10000.0;
-            this.absoluteFluidAxisMaximum = 10000.0;
+            this.fluidSliderSettings.MaxRangeLimit = Constants.FluidSliderDefaultMaxValue;
+            this.FluidSliderMaxValue = Constants.FluidSliderDefaultMaxValue;
+            this.FluidSliderThumbValue = Constants.FluidSliderDefaultMaxValue;
+            this.absoluteFluidAxisMaximum = Constants.FluidSliderDefaultMaxValue;
 
             this.dateTimeAxis.Reset();
         }
@@ -1644,7 +1641,7 @@ namespace ThopEasyPlus.GraphView
                 // match exactly.
                 double epsilon = Math.Max(
                     Math.Abs(a),
-                    Math.Abs(b)) * 1E-15;
+                    Math.Abs(b)) * Constants.Epsilon;
 
                 double difference = Math.Abs(a - b);
 
@@ -1666,7 +1663,7 @@ namespace ThopEasyPlus.GraphView
 
             if (currentAxisMaxValue > 10.0)
             {
-                majorStepGridline = (int)(currentAxisMaxValue / 10.0);
+                majorStepGridline = (int)(currentAxisMaxValue / Constants.NumberOfTicksPerAxis);
                 bool roundUpIfAlreadyPretty = false;
                 majorStepGridline = this.RoundUpToPrettyNumber(majorStepGridline, roundUpIfAlreadyPretty);
             }
@@ -1707,19 +1704,19 @@ namespace ThopEasyPlus.GraphView
                 }
             }
 
-            IList<DataPoint> newPoints = new List<DataPoint>();
+            IList<DataPoint> newMeasuredPressurePoints = new List<DataPoint>();
             foreach (DataPoint point in this.originalMeasuredPressurePoints)
             {
                 double newX = point.X;
                 double newY = this.kiloPascalToPressureUnitConverter.Convert(point.Y, this.pressureUnit);
 
-                newPoints.Add(new DataPoint(newX, newY));
+                newMeasuredPressurePoints.Add(new DataPoint(newX, newY));
             }
 
             this.lineSeriesMeasuredPressure.Points.Clear();
             // The converted copies are added to the series, so the cached kPa list is never changed
             // by a conversion.
-            this.lineSeriesMeasuredPressure.Points.AddRange(newPoints);
+            this.lineSeriesMeasuredPressure.Points.AddRange(newMeasuredPressurePoints);
 
             if (!this.originalPresetPressurePoints.Any())
             {
@@ -1730,17 +1727,17 @@ namespace ThopEasyPlus.GraphView
                 }
             }
 
-            IList<DataPoint> newPoints2 = new List<DataPoint>();
+            IList<DataPoint> newPresetPressurePoints = new List<DataPoint>();
             foreach (DataPoint point in this.originalPresetPressurePoints)
             {
                 double newX = point.X;
                 double newY = this.kiloPascalToPressureUnitConverter.Convert(point.Y, this.pressureUnit);
 
-                newPoints2.Add(new DataPoint(newX, newY));
+                newPresetPressurePoints.Add(new DataPoint(newX, newY));
             }
 
             this.areaSeriesSetPressure.Points.Clear();
-            this.areaSeriesSetPressure.Points.AddRange(newPoints2);
+            this.areaSeriesSetPressure.Points.AddRange(newPresetPressurePoints);
 
             this.plotModel.InvalidatePlot(true);
         }

@@ -99,11 +99,6 @@ namespace ThopEasyPlus.GraphView
 				this.linearAxisKPa.IsPanEnabled = true;
 				this.linearAxisMlMin.IsPanEnabled = true;
 
-				// These locals are not used by the pan below.
-				var actualScreenPoint = this.startPoint;
-				var currentScreenPoint = eventArgs.Position;
-				currentScreenPoint = new ScreenPoint(currentScreenPoint.X, actualScreenPoint.Y);
-
 				// Pans by the difference between the last and current point; the value axes keep
 				// their range.
 				this.dateTimeAxis.Pan(this.startPoint, eventArgs.Position);

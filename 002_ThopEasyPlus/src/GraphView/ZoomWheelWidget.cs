@@ -1,29 +1,3 @@
-using Meltenex.Infrastructure.Commanding;
-using OxyPlot;
-
-namespace ThopEasyPlus.GraphView
-{
-    /// <summary>
-    /// Holds only the tool's checked state and the ICommandData flags.
-    /// </summary>
-    public class ZoomXToolData : IToolData
-    {
-        #region IToolData Members
-
-        public bool IsChecked { get; set; }
-
-        #endregion
-
-        #region ICommandData Members
-
-        public bool CanExecuteSuccess { get; set; }
-
-        public bool ExecuteSuccess { get; set; }
-
-        #endregion
-    }
-}
-
 namespace ThopEasyPlus.GraphView
 {
     using System;
@@ -122,7 +96,7 @@ namespace ThopEasyPlus.GraphView
 
             // A ZoomAt factor below 1 widens the range. For example, 0.8 turns a 10-day span into
             // 12.5 days.
-            const double ZOOM_OUT_FACTOR = 0.8;
+            const double ZOOM_OUT_FACTOR = Constants.ZoomFactorX;
             this.dateTimeAxisZoomRange.Axis.ZoomAt(ZOOM_OUT_FACTOR, axis_x_value);
 
             // A span that is too wide, or that has collapsed to zero, is reset to the largest
@@ -170,7 +144,7 @@ namespace ThopEasyPlus.GraphView
             double newYValue;
             foreach (var sliderSetting in sliderSettings)
             {
-                newYValue = sliderSetting.ThumbValue * 0.6;
+                newYValue = sliderSetting.ThumbValue * Constants.ZoomFactorY;
                 // The lower clamp is MinRangeLimit, while zooming out clamps to MaxValue.
                 if (newYValue < sliderSetting.MinRangeLimit)
                 {
@@ -190,7 +164,7 @@ namespace ThopEasyPlus.GraphView
         private bool IsZoomInRangeViolated()
         {
             var currentTimeSpan = this.dateTimeAxisZoomRange.GetCurrentIntervalLength();
-            return ((currentTimeSpan < this.dateTimeAxisZoomRange.SmallesZoomRangeInDays) || (currentTimeSpan == TimeSpan.Zero));
+            return ((currentTimeSpan < this.dateTimeAxisZoomRange.SmallestZoomRangeInDays) || (currentTimeSpan == TimeSpan.Zero));
         }
 
         private void RezoomToMaximumRange(double axisXValue)
@@ -212,13 +186,13 @@ namespace ThopEasyPlus.GraphView
         }
 
         /// <summary>
-        /// Same as above, but toward SmallesZoomRangeInDays. For example, a 0.5-day span with a
+        /// Same as above, but toward SmallestZoomRangeInDays. For example, a 0.5-day span with a
         /// 1-day limit gives factor 2, and ZoomAt(0.5) leaves 1 day.
         /// </summary>
         private void RezoomToMinimumRange(double axisXValue)
         {
             var oldTimeSpan = this.dateTimeAxisZoomRange.GetCurrentIntervalLength();
-            var newTimeSpan = this.dateTimeAxisZoomRange.SmallesZoomRangeInDays;
+            var newTimeSpan = this.dateTimeAxisZoomRange.SmallestZoomRangeInDays;
             if (oldTimeSpan == TimeSpan.Zero)
             {
                 this.dateTimeAxisZoomRange.Axis.Zoom(axisXValue - newTimeSpan.TotalDays / 2, axisXValue + newTimeSpan.TotalDays / 2);
