@@ -72,15 +72,15 @@ namespace ThopEasyPlus
         }
 
         /// <summary>
-        /// LocalApplicationData is per user and not roaming, despite the local variable's name. All
-        /// per-user files above sit below this folder.
+        /// LocalApplicationData is per user and not roaming. All per-user files above sit below this
+        /// folder.
         /// </summary>
         public static string AppDataDirectory
         {
             get
             {
-                string commonAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                return Path.Combine(commonAppDataPath, @"Meltenex\ThopEasyPlus");
+                string localAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+                return Path.Combine(localAppDataPath, @"Meltenex\ThopEasyPlus");
             }
         }
     }

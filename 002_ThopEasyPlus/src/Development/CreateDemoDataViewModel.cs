@@ -357,16 +357,16 @@ namespace ThopEasyPlus.Development
          }
 
          //Generating relation between EventData and MaxPressureEvent
-         var code511EventCount = dataContext.EventTable.EventData.Count(eData => eData.EventCode == 511);
+         var canisterChangedEventCount = dataContext.EventTable.EventData.Count(eData => eData.EventCode == (int)EventCode.CanisterChanged);
          // This guarantees at least one event with code 511 whenever any events exist, by
          // overwriting the code of one randomly chosen event.
-         if (code511EventCount == 0)
+         if (canisterChangedEventCount == 0)
          {
              var totalEventCount = dataContext.EventTable.EventData.Count();
              if (totalEventCount > 0)
              {
                  var randomIndex = random.Next(totalEventCount);
-                 dataContext.EventTable.EventData.ElementAt(randomIndex).EventCode = 511;
+                 dataContext.EventTable.EventData.ElementAt(randomIndex).EventCode = (ushort)EventCode.CanisterChanged;
              }
          }
       }

@@ -36,8 +36,8 @@ namespace ThopEasyPlus.Help
           }
           catch (Exception exception)
           {
-            string error = string.Format("{0} {1}", ThopEasyPlusRes.HelpRes.OpeningHelpDocumenFailedMessage, exception.Message);
-            userNotification.NotifyUser(error, ThopEasyPlusRes.HelpRes.OpeningHelpDocumenFailedCaption, MessageBoxButton.OK, MessageBoxImage.Error);
+            string error = string.Format("{0} {1}", ThopEasyPlusRes.HelpRes.OpeningHelpDocumentFailedMessage, exception.Message);
+            userNotification.NotifyUser(error, ThopEasyPlusRes.HelpRes.OpeningHelpDocumentFailedCaption, MessageBoxButton.OK, MessageBoxImage.Error);
           }
         }
         else

@@ -1,10 +1,7 @@
 using System;
-using System.CodeDom.Compiler;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
-using System.Windows.Markup;
 using ThopEasyPlus.MainWindow;
 using CommonServiceLocator;
 using Meltenex.Infrastructure.Commanding;
@@ -58,8 +55,8 @@ namespace ThopEasyPlus.MainWindow
           {
             // Each message gets a new command, which is disposed right after Execute. No command
             // data carries over from one message to the next.
-            var commandManager = ServiceLocator.Current.GetInstance<ICommandHandler>();
-            using (var windowMessageReceivedCommand = new WindowMessageReceivedCommand(commandManager))
+            var commandHandler = ServiceLocator.Current.GetInstance<ICommandHandler>();
+            using (var windowMessageReceivedCommand = new WindowMessageReceivedCommand(commandHandler))
             {
               windowMessageReceivedCommand.CommandData.ComLibMessage = (ComLibWrapper.ComLibMessages)msg;
               windowMessageReceivedCommand.CommandData.WParam = (UInt32)wParam.ToInt32();

@@ -150,7 +150,7 @@ namespace ThopEasyPlus.MainWindow
                 new ObservableCollection<GraphViewModel> { GraphViewModel });
 
             // Created after the locator calls, so it exists in design mode as well.
-            MostResentFiles = new RecentlyUsedFilesObservableCollection();
+            MostRecentFiles = new RecentlyUsedFilesObservableCollection();
         }
 
         /// <summary>
@@ -247,7 +247,7 @@ namespace ThopEasyPlus.MainWindow
             {
                 // Colour values are ARGB; the leading byte is alpha, so 0xFF is opaque and 0x88 is
                 // about half transparent.
-                var color = Util.Uint32ToColor(0xFF337DFF);
+                var color = Util.Uint32ToColor(Constants.FlowGridColor);
                 return new SolidColorBrush(color);
             }
         }
@@ -259,7 +259,7 @@ namespace ThopEasyPlus.MainWindow
         {
             get
             {
-                var color = Util.Uint32ToColor(0x88D3D3D3);
+                var color = Util.Uint32ToColor(Constants.PressureGridColor);
                 return new SolidColorBrush(color);
             }
         }
@@ -271,7 +271,7 @@ namespace ThopEasyPlus.MainWindow
         {
             get
             {
-                var color = Util.Uint32ToColor(0x88FFA500);
+                var color = Util.Uint32ToColor(Constants.FluidGridColor);
                 return new SolidColorBrush(color);
             }
         }
@@ -470,7 +470,7 @@ namespace ThopEasyPlus.MainWindow
         /// <summary>
         /// Most recently used files 
         /// </summary>
-        public RecentlyUsedFilesObservableCollection MostResentFiles { get; set; }
+        public RecentlyUsedFilesObservableCollection MostRecentFiles { get; set; }
 
         /// <summary>
         /// Gets the data context
@@ -483,7 +483,7 @@ namespace ThopEasyPlus.MainWindow
         /// </summary>
         public bool OnCanPerform(MainWindowLoadedCommandData commandData, object commandParameter)
         {
-            CreateLaoyoutConfigFile();
+            CreateLayoutConfigFile();
             return File.Exists(ApplicationPaths.LayoutConfigFile);
         }
 
@@ -605,7 +605,7 @@ namespace ThopEasyPlus.MainWindow
             if (!string.IsNullOrEmpty(commandData.FilePath))
             {
                 var file = new RecentlyUsedFile(commandData.FilePath, DateTime.Now);
-                MostResentFiles.Insert(0, file);
+                MostRecentFiles.Insert(0, file);
             }
 
             if (commandPerformSuccess)
@@ -634,7 +634,7 @@ namespace ThopEasyPlus.MainWindow
             if (!string.IsNullOrEmpty(commandData.FilePath) && FileType.Thpx == commandData.FileType)
             {
                 var file = new RecentlyUsedFile(commandData.FilePath, DateTime.Now);
-                MostResentFiles.Insert(0, file);
+                MostRecentFiles.Insert(0, file);
             }
 
             if (commandPerformSuccess)
@@ -681,9 +681,9 @@ namespace ThopEasyPlus.MainWindow
         }
 
         /// <summary>
-        /// CreateLaoyoutConfigFile
+        /// CreateLayoutConfigFile
         /// </summary>
-        private void CreateLaoyoutConfigFile()
+        private void CreateLayoutConfigFile()
         {
             // Seeds the layout file from the embedded default on first run so later loads always
             // have a file to read.
@@ -703,8 +703,8 @@ namespace ThopEasyPlus.MainWindow
                     // layout out as the user file.
                     var serializer = new XmlLayoutSerializer(DockingManager);
 
-                    using var s = Util.GetEmbeddedFile(Assembly.GetExecutingAssembly(), "ThopEasy.Default.Layout.xml");
-                    serializer.Deserialize(s);
+                    using var stream = Util.GetEmbeddedFile(Assembly.GetExecutingAssembly(), "ThopEasy.Default.Layout.xml");
+                    serializer.Deserialize(stream);
 
                     serializer.Serialize(filePath);
                 }

@@ -28,7 +28,7 @@ namespace ThopEasyPlus.MainWindow
             }
 
             // At most the first 10 lines are returned; a missing file yields an empty list.
-            return recentlyUsedFiles.Take(10).ToList();
+            return recentlyUsedFiles.Take(Constants.RecentlyUsedFilesListSize).ToList();
         }
 
         public void SaveList(List<String> list)
