@@ -21,7 +21,7 @@ namespace ThopEasyPlus.Settings
             }
             catch (Exception)
             {
-                var returnUnit = PressureUnit.KiloPascal;
+                var returnUnit = Constants.DefaultPressureUnit;
                 Properties.Settings.Default.PressureUnit = returnUnit.ToString();
                 Properties.Settings.Default.Save();
                 return returnUnit;
